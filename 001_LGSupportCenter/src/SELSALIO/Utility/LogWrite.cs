@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+
+
+namespace SELSALIO.Utility
+{
+    /// <summary>
+    /// Writes through Trace, so every message goes to all registered listeners, both file and
+    /// console.
+    /// </summary>
+    public class LogWrite
+    {
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool AllocConsole();
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool FreeConsole();
+
+        /// <summary>
+        /// File.CreateText replaces an existing file of that name in the current directory. Each
+        /// new instance adds more listeners, so messages are then written more than once.
+        /// </summary>
+        public LogWrite(string LogFileName)
+        {
+            string currentTime = System.Environment.CurrentDirectory;
+            currentTime = Path.Combine(currentTime, LogFileName);
+            //Add File Listener to catch the Trace
+            Trace.Listeners.Add(new TextWriterTraceListener(File.CreateText(currentTime)));
+            Trace.Listeners.Add(new ConsoleTraceListener());
+            // Flushes after every write, so the log survives a crash.
+            Trace.AutoFlush = true; //Set Auto Flush            
+        }
+
+        public void CloseLog()
+        {
+            // Only detaches the console; the trace listeners and the log file stay open.
+            FreeConsole();
+        }
+
+        public static void WriteToLog(bool isSuccess, string str)
+        {
+            if (isSuccess)
+            {
+                DateTime nowD = DateTime.Now;
+                Trace.WriteLine(nowD.ToString() + " : [SUCCESS] " + str);
+            }
+            else
+            {
+                Trace.WriteLine(DateTime.Now.ToString() + " : [FAIL] " + str);
+            }
+        }
+
+        public static void WriteToLog(string str)
+        {
+            Trace.WriteLine(DateTime.Now.ToString() + " : " + str);
+        }
+    }
+}
