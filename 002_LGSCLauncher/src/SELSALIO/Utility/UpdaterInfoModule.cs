@@ -47,6 +47,7 @@ namespace SELSALIO.Utility
             gUpdateInfoList = new List<UPDATE_INFO_T>();
             gDbExceptionInfoList = new List<DB_EXCEPTION_INFO_T>();
             gUpdaterRunningMode = (int)UpdaterInfoModule.OptionStatus.LiuMode;
+            ReadConfigIniFile();
 
             this.gProgramVersion = ReadProgramVersionRegistry();
             gSvrSuccessFlag = false;
@@ -76,7 +77,7 @@ namespace SELSALIO.Utility
             try
             {
 
-                RegistryKey reg_key = Registry.Users.OpenSubKey(@".DEFAULT\Software\GALRALIO\SELSALIO Support Center\Parameters", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                RegistryKey reg_key = Registry.Users.OpenSubKey(@".DEFAULT\Software\LGE\SELSALIO Support Center\Parameters", RegistryKeyPermissionCheck.ReadWriteSubTree);
 
                 if (reg_key.GetValue("Version") != null)
                 {

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Net;
+using System.Threading;
+using Microsoft.Win32;
+using SELSALIO.Utility;
+using Xunit;
+
+namespace LGSCLauncher.Tests
+{
+    public class UpdaterTests
+    {
+        const string ParametersKey = @".DEFAULT\Software\LGE\SELSALIO Support Center\Parameters";
+
+        [Fact]
+        public void UpdateInfoThenDownloadFetchesNewerItemsInAscendingOrder()
+        {
+            string scratch = Path.Combine(Path.GetTempPath(), "lgsc-launcher-" + Guid.NewGuid().ToString("N"));
+            string served = Path.Combine(scratch, "served");
+            Directory.CreateDirectory(served);
+            string oldCwd = Environment.CurrentDirectory;
+            string oldHome = Environment.GetEnvironmentVariable("HOME");
+            bool keyExisted = Registry.Users.OpenSubKey(ParametersKey) != null;
+            int port = FreePort();
+            var listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            var server = new Thread(() => Serve(listener, served)) { IsBackground = true };
+            server.Start();
+            try
+            {
+                File.WriteAllText(Path.Combine(served, "update_info.xml"),
+                    "<update_info>" +
+                    Item("LG_SUPPORT_CENTER", "1.0.12", "sc_1.0.12.zip") +
+                    Item("LG_SUPPORT_CENTER", "1.0.3", "sc_1.0.3.zip") +
+                    Item("LG_SUPPORT_CENTER", "1.0.2", "sc_1.0.2.zip") +
+                    Item("OTHER_PRODUCT", "9.0.0", "other.zip") +
+                    "</update_info>");
+                File.WriteAllText(Path.Combine(served, "sc_1.0.3.zip"), "three");
+                File.WriteAllText(Path.Combine(served, "sc_1.0.12.zip"), "twelve");
+                File.WriteAllText(Path.Combine(scratch, "homedrive.ini"), "# test\nUPDATE_SERVER_URL = http://127.0.0.1:" + port + "\n");
+                using (RegistryKey key = Registry.Users.CreateSubKey(ParametersKey))
+                {
+                    key.SetValue("Version", "1.0.2");
+                }
+                Environment.CurrentDirectory = scratch;
+                Environment.SetEnvironmentVariable("HOME", scratch);
+
+                var info = new UpdaterInfoModule();
+                var downloader = new UpdaterDownloadModule();
+                var events = new List<string>();
+                var done = new ManualResetEvent(false);
+                info.EventUpdaterInfoModule += (s, e) =>
+                {
+                    events.Add(e.PropertyName);
+                    if (e.PropertyName == "GET_UPDATE_INFO_SUCCESS")
+                        downloader.StartDownloadThread(info.GetUpdateInfoList());
+                    else
+                        done.Set();
+                };
+                downloader.EventUpdaterDownloadModule += (s, e) => { events.Add(e.PropertyName); done.Set(); };
+
+                Assert.Equal("1.0.2", info.GetProgramVersion());
+                info.StartGetServerInfoThread(false);
+                Assert.True(done.WaitOne(30000), "no event");
+
+                Assert.Equal(new[] { "GET_UPDATE_INFO_SUCCESS", "Download_Complate" }, events.ToArray());
+                List<UPDATE_INFO_T> list = info.GetUpdateInfoList();
+                Assert.Equal(new[] { "1.0.3", "1.0.12" }, list.ConvertAll(i => i.version).ToArray());
+                string folder = downloader.GetDownloadFolder();
+                Assert.Equal("three", File.ReadAllText(Path.Combine(folder, "sc_1.0.3.zip")));
+                Assert.Equal("twelve", File.ReadAllText(Path.Combine(folder, "sc_1.0.12.zip")));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = oldCwd;
+                Environment.SetEnvironmentVariable("HOME", oldHome);
+                listener.Stop();
+                if (keyExisted)
+                    Registry.Users.OpenSubKey(ParametersKey, true).DeleteValue("Version", false);
+                else
+                    Registry.Users.DeleteSubKeyTree(ParametersKey, false);
+                Directory.Delete(scratch, true);
+            }
+        }
+
+        [Theory]
+        [InlineData("1.0.2", "1.0.3", true)]
+        [InlineData("1.0.3", "1.0.12", true)]
+        [InlineData("1.0.12", "1.0.3", false)]
+        [InlineData("1.0.3", "1.0.3", false)]
+        [InlineData("1.9.9", "2.0.0", true)]
+        [InlineData("NA", "1.0.0", false)]
+        public void CompareHawkeyeVersionIsTrueOnlyWhenTheSecondIsNewer(string installed, string offered, bool newer)
+        {
+            Assert.Equal(newer, UpdaterUtil.Instance.CompareHawkeyeVersion(installed, offered));
+        }
+
+        static string Item(string type, string version, string file)
+        {
+            return "<update_item><type>" + type + "</type><sub_type>APP</sub_type><version>" + version +
+                "</version><file_name>" + file + "</file_name><option /><comment><line>c</line></comment></update_item>";
+        }
+
+        static int FreePort()
+        {
+            var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        static void Serve(HttpListener listener, string root)
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = listener.GetContext(); }
+                catch (Exception) { return; }
+                string path = Path.Combine(root, context.Request.Url.AbsolutePath.TrimStart('/'));
+                if (File.Exists(path))
+                {
+                    byte[] body = File.ReadAllBytes(path);
+                    context.Response.ContentLength64 = body.Length;
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                }
+                else
+                {
+                    context.Response.StatusCode = 404;
+                }
+                context.Response.Close();
+            }
+        }
+    }
+}
