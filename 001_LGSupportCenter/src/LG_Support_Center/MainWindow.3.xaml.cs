@@ -14,12 +14,9 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 using Microsoft.Win32;
-using SELSALIO.WMIConnect;
 using SELSALIO.Utility;
 using System.Management;
-using SELSALIO.WLan;
 using System.Resources;
-using SELSALIO.EmailUtility;
 using System.Security;
 using System.IO.Compression;
 using System.Net.Http;
@@ -30,6 +27,7 @@ using System.Windows.Interop;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using Serilog;
 
 namespace LG_Support_Center
 {
@@ -187,7 +185,7 @@ namespace LG_Support_Center
             {
                 // 로그파일 업로드시 OS 버전에 따라 기본 https(443)로 통신할 지, http(80)로 통신할 지 결정
                 getPostUploadRequest getRequest = new getPostUploadRequest(serverPath);
-                response = await getRequest.Post(formData.ToString());
+                response = await getRequest.Post(formData);
             }
             catch
             {
@@ -265,6 +263,25 @@ namespace LG_Support_Center
             string respWebEnd = wcEnd.UploadString(tmpResponseUri, jsonEndStr);
 
             Log.Information(tmpResponseUri + respWebEnd + "로그서버 업로드 성공");
+        }
+
+        /// <summary>
+        /// Form fields for a url-encoded post to url: each part's bytes as ASCII text (Base64), and
+        /// fileName, when given, as the "filename" field.
+        /// </summary>
+        private Dictionary<string, string> FormUploadAsyncACSII(string url, Dictionary<string, HttpContent> data, string fileName)
+        {
+            Log.Information("ASCII form upload to " + url);
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            foreach (KeyValuePair<string, HttpContent> part in data)
+            {
+                form.Add(part.Key, Convert.ToBase64String(part.Value.ReadAsByteArrayAsync().GetAwaiter().GetResult()));
+            }
+            if (!String.IsNullOrEmpty(fileName))
+            {
+                form.Add("filename", fileName);
+            }
+            return form;
         }
 
         private void MAXTimer_Tick(object sender, EventArgs e)

@@ -17,7 +17,6 @@ using System.Net.Security;
 using WMIConn;
 
 using System.Windows.Media.TextFormatting;
-using UsefulWrapper;
  
 
 namespace LG_Support_Center
@@ -173,6 +172,28 @@ namespace LG_Support_Center
                     NetworkConnectionErrorCount++;
                 }
             }
+        }
+        /// <summary>
+        /// Waits until the browser has loaded its page and then shows the web page window over the
+        /// browsing space; false when no page arrives within WEB_LOADING_TIMEOUT_MS.
+        /// </summary>
+        private const int WEB_LOADING_TIMEOUT_MS = 15000;
+        private async System.Threading.Tasks.Task<bool> AsyncWebLoadingCompleted(System.Windows.Forms.WebBrowser targetWebView)
+        {
+            var loaded = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            System.Windows.Forms.WebBrowserDocumentCompletedEventHandler onCompleted = (s, e) => loaded.TrySetResult(true);
+            targetWebView.DocumentCompleted += onCompleted;
+            var finished = await System.Threading.Tasks.Task.WhenAny(loaded.Task, System.Threading.Tasks.Task.Delay(WEB_LOADING_TIMEOUT_MS));
+            targetWebView.DocumentCompleted -= onCompleted;
+            if (finished != loaded.Task)
+            {
+                return false;
+            }
+            if (webPage != null)
+            {
+                webPage.Visibility = Visibility.Visible;
+            }
+            return true;
         }
         /// <summary>
         ///  원격상담예약 페이지로 이동

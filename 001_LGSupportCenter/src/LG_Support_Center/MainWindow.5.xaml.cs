@@ -196,6 +196,27 @@ namespace LG_Support_Center
         {
             Optimizer.RunCleanup();
         }
+        private void ThreadAutoDiagnoise()
+        {
+            Optimizer.RunAutoDiagnose();
+        }
+        private void ThreadSolveProblem()
+        {
+            Optimizer.SolveProblems();
+        }
+        private void ThreadSelfSolveProblem(object selectNum)
+        {
+            Optimizer.SelfSolve((int)selectNum);
+        }
+        private void ThreadReset()
+        {
+            IsProgessingNow = true;
+            Optimizer.ResetDefaultSettings();
+        }
+        private void LogThread()
+        {
+            logFilePath = LogCollector.startGetLogFiles();
+        }
         private void BTN_OPTIMZIE_END_OK_Click(object sender, RoutedEventArgs e)
         {
             // The end of optimizing is confirmed by raising Click on the optimize button, so

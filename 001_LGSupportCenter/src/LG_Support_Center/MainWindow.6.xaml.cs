@@ -10,7 +10,6 @@ using System.Net.NetworkInformation;
 using System.ServiceProcess;
 using System.Resources;
 using System.Management;
-using CoreAudioApi;
 using System.Text;
 using System.IO.Compression;
 

@@ -22,13 +22,6 @@ namespace LG_Support_Center
 	public partial class MainWindow : Window
 	{
 
-		enum TaskBarLocation
-		{
-			TOP,
-			BOTTOM,
-			LEFT,
-			RIGHT
-		};
 
 		/// <summary>
 		/// Uploads one log under a server folder named after the last path segment of uploadFile; a

@@ -24,6 +24,7 @@ using WMIConn;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
 using System.IO.Compression;
+using Serilog;
 
 namespace LG_Support_Center
 {
@@ -39,6 +40,79 @@ namespace LG_Support_Center
 
         private readonly uint progressRingSize = 30;
 
+        #region Fields
+        private ResourceManager m_ResourceManager;
+        private pcHWInfo HWInfo;
+        private getLogs LogCollector;
+        private LogWrite LogTrace;
+        private networkClientM NetworkClient;
+        private System.Windows.Controls.ToolTip WatingNumTip;
+        private pcOptimizeFunc Optimizer;
+        private FTPManagement FTPManager;
+        private WMIConn.WMIEventHelper WMIEventHelper;
+        private System.Windows.Forms.WebBrowser WebSpace;
+        private WePageWindow webPage;
+
+        private System.Windows.Forms.NotifyIcon m_notify;
+        private System.Windows.Forms.ContextMenu m_ContextMenu;
+        private System.Windows.Forms.MenuItem m_MenuProgramInfo;
+        private System.Windows.Forms.MenuItem m_MenuSeparator;
+        private System.Windows.Forms.MenuItem m_MenuShowWindow;
+        private System.Windows.Forms.MenuItem m_MenuProgramExit;
+
+        private DispatcherTimer StartTimer;
+        private DispatcherTimer MaxTimer;
+        private DispatcherTimer ResetTimer;
+        private DispatcherTimer AutoDiagnoiseTimer;
+        private DispatcherTimer ProblemSolveTimer;
+        private DispatcherTimer PeriodInfoTimer;
+        private DispatcherTimer PopupAlarmTimer;
+
+        private int isNTModel;
+        private bool IsInternetConnected;
+        private bool StartMinimized = false;
+        private string ProgramVersion;
+        private readonly string miniDMPDir = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Minidump");
+
+        private string PHONE_RESERVE_URL;
+        private string REMOTE_RESERVE_URL;
+        private string EMAIL_RESERVE_URL;
+        private string IMPROVE_OPINION_URL;
+
+        private bool checkZoom = false;
+        private FileSystemWatcher watcher;
+        private string logFilePath;
+        private string createdFTPDir;
+        private long PreDiskSize;
+        private long PostDiskSize;
+        private uint AsIsRCnt;
+        private uint ToBeRCnt;
+        private bool IsProgessingNow = false;
+        private int selfSelectNum;
+        private int NetworkConnectionErrorCount = 0;
+        private uint s_uTaskbarRestart;
+        #endregion
+
+        #region Win32
+        [DllImport("user32.dll", SetLastError = true, CharSet = CharSet.Auto)]
+        private static extern uint RegisterWindowMessage(string lpString);
+
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool ChangeWindowMessageFilter(uint msg, uint flags);
+
+        [DllImport("psapi.dll")]
+        private static extern bool EmptyWorkingSet(IntPtr hProcess);
+
+        [DllImport("user32.dll")]
+        private static extern IntPtr SetFocus(IntPtr hWnd);
+
+        [DllImport("user32.dll", CharSet = CharSet.Auto)]
+        private static extern IntPtr FindWindow(string strClassName, string strWindowName);
+
+        [DllImport("user32.dll")]
+        private static extern int SendMessage(IntPtr hWnd, uint Msg, int wParam, int lParam);
+        #endregion
+
         #region Constructor
         public MainWindow()
         {
@@ -52,6 +126,8 @@ namespace LG_Support_Center
             HWInfo = new pcHWInfo(@".DEFAULT\Software\LGE\SELSALIO Support Center\Info");
             LogCollector = new getLogs();
             LogTrace = new LogWrite("LGSCLog.lgd");
+            // Serilog's lines go to the same trace listeners as LogWrite (LGSCLog.lgd).
+            Log.Logger = new LoggerConfiguration().WriteTo.Trace().CreateLogger();
             NetworkClient = new networkClientM();
             WatingNumTip = new System.Windows.Controls.ToolTip();
             Optimizer = new pcOptimizeFunc();
