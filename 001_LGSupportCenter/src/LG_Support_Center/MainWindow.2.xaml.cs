@@ -47,8 +47,10 @@ namespace LG_Support_Center
                             }
 
                             // The upload starts only after the loop exits, that is, once the
-                            // folder at logFilePath no longer exists.
-                            serverUpload(logFilePath);
+                            // folder at logFilePath no longer exists. What is sent is the
+                            // encrypted archive "[AES]" + last segment + ".zip" in the working
+                            // folder, the name that upload() and SEND_COMPLETE derive.
+                            serverUpload("[AES]" + logFilePath.Substring(logFilePath.LastIndexOf('\\') + 1) + ".zip");
                         });
                         break;
 

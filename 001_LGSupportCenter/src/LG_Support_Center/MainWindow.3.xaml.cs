@@ -109,6 +109,7 @@ namespace LG_Support_Center
                 }
 
                 Log.Information("Upload To Server is completed.");
+                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_COMPLETE"));
                 return;
             }
 
@@ -263,6 +264,7 @@ namespace LG_Support_Center
             string respWebEnd = wcEnd.UploadString(tmpResponseUri, jsonEndStr);
 
             Log.Information(tmpResponseUri + respWebEnd + "로그서버 업로드 성공");
+            UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_COMPLETE"));
         }
 
         /// <summary>
@@ -401,7 +403,7 @@ namespace LG_Support_Center
             RegistryKey registryKey = null;
             try
             {
-                registryKey = Microsoft.Win32.Registry.Users.OpenSubKey(".DEFAULT\\Software\\GALRALIO\\SELSALIO Support Center\\Info", false);
+                registryKey = Microsoft.Win32.Registry.Users.OpenSubKey(".DEFAULT\\Software\\LGE\\SELSALIO Support Center\\Info", false);
                 string value = registryKey.GetValue("LogUploadDate").ToString();
 
                 DateTime lastLogDateTime = Convert.ToDateTime(value);
@@ -527,7 +529,7 @@ namespace LG_Support_Center
             m_notify.BalloonTipTitle = m_ResourceManager.GetString("STRING_TITLE");
             m_notify.BalloonTipClicked += new System.EventHandler(m_notify_BalloonTipClicked);
 
-            using (RegistryKey regKey = Registry.CurrentUser.CreateSubKey("Software\\GALRALIO\\SELSALIO Support Center"))
+            using (RegistryKey regKey = Registry.CurrentUser.CreateSubKey("Software\\LGE\\SELSALIO Support Center"))
             {
                 if (regKey != null)
                 {
@@ -592,7 +594,7 @@ namespace LG_Support_Center
                             // ADMIN PERMISSION IS ONLY allowed MESSAGE
                             this.Dispatcher.Invoke(new Action(delegate ()
                             {
-                                using (RegistryKey regKey = Registry.CurrentUser.OpenSubKey("Software\\GALRALIO\\SELSALIO Support Center", false))
+                                using (RegistryKey regKey = Registry.CurrentUser.OpenSubKey("Software\\LGE\\SELSALIO Support Center", false))
                                 {
                                     if (regKey != null)
                                     {
@@ -708,7 +710,7 @@ namespace LG_Support_Center
         {
             DateTime usedDate = DateTime.MaxValue;
 
-            using (RegistryKey regKey = Registry.Users.OpenSubKey(".DEFAULT\\Software\\GALRALIO\\SELSALIO Support Center\\Info", true))
+            using (RegistryKey regKey = Registry.Users.OpenSubKey(".DEFAULT\\Software\\LGE\\SELSALIO Support Center\\Info", true))
             {
                 if (regKey != null)
                 {

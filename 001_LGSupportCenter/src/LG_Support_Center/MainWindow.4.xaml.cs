@@ -393,6 +393,28 @@ namespace LG_Support_Center
             }));
         }
         /// <summary>
+        /// 원격서비스 요청 버튼: 동의와 대기번호가 있어야 원격 지원 프로그램을 실행한다.
+        /// </summary>
+        private void BTN_REQUEST_REMOTE_SERVICE_Click(object sender, RoutedEventArgs e)
+        {
+            this.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate
+            {
+                if (CKBOX_REMOTE_AGREE.IsChecked != true)
+                {
+                    GRID_BLACK_CURTAIN.Visibility = Visibility.Visible;
+                    POPUP_REMOTE_AGREE_NOTICE.IsOpen = true;
+                    return;
+                }
+                if (String.IsNullOrWhiteSpace(TXTBOX_WAITING_NUM.Text))
+                {
+                    GRID_BLACK_CURTAIN.Visibility = Visibility.Visible;
+                    POPUP_WAITNUM_NOTICE.IsOpen = true;
+                    return;
+                }
+                NetworkClient.requestRemoteService(TXTBOX_WAITING_NUM.Text);
+            }));
+        }
+        /// <summary>
         /// 내PC하드웨어 버튼
         /// </summary>
         private void BTN_NAVI_MYPC_HW_Click(object sender, RoutedEventArgs e)

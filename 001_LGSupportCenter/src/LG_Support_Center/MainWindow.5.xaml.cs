@@ -192,6 +192,15 @@ namespace LG_Support_Center
 
             }));
         }
+        //PC 초기화 시작
+        private void BTN_START_PC_RESET_Click(object sender, RoutedEventArgs e)
+        {
+            Dispatcher.Invoke(new Action(() =>
+            {
+                GRID_BLACK_CURTAIN.Visibility = Visibility.Visible;
+                POPUP_RESETTING_CONFIRM2.IsOpen = true;
+            }));
+        }
         private void threadOptimize()
         {
             Optimizer.RunCleanup();
@@ -753,6 +762,31 @@ namespace LG_Support_Center
                 LogThreadTemp.Start();
             }));
         }
+        //로그 보내기: 개인정보 수집 동의가 있어야 문의 내용을 받는다.
+        private void BTN_SEND_LOG_Click(object sender, RoutedEventArgs e)
+        {
+            Dispatcher.Invoke(new Action(() =>
+            {
+                if (CKBOX_AGREE_PERSONAL.IsChecked != true)
+                {
+                    GRID_BLACK_CURTAIN.Visibility = Visibility.Visible;
+                    POPUP_LOG_AGREE_NOTICE.IsOpen = true;
+                    return;
+                }
+                PopupForLogDesc(true);
+            }));
+        }
+        //알림 팝업 확인
+        private void BTN_NOTICE_OK_Click(object sender, RoutedEventArgs e)
+        {
+            Dispatcher.Invoke(new Action(() =>
+            {
+                POPUP_LOG_AGREE_NOTICE.IsOpen = false;
+                POPUP_REMOTE_AGREE_NOTICE.IsOpen = false;
+                POPUP_WAITNUM_NOTICE.IsOpen = false;
+                GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
+            }));
+        }
         private void BTN_LOG_DESC_EXIT_Click(object sender, RoutedEventArgs e)
         {
             Dispatcher.Invoke(new Action(() =>
@@ -797,7 +831,7 @@ namespace LG_Support_Center
         {
             // The key is under the DEFAULT user hive, not the current user, and is opened for
             // writing. When it does not exist nothing is recorded, but the notice still closes.
-            using (var key = Microsoft.Win32.Registry.Users.OpenSubKey(@".DEFAULT\Software\GALRALIO\SELSALIO Support Center\Info", true))
+            using (var key = Microsoft.Win32.Registry.Users.OpenSubKey(@".DEFAULT\Software\LGE\SELSALIO Support Center\Info", true))
             {
                 if (key != null)
                 {

@@ -556,6 +556,22 @@ namespace LG_Support_Center
             POPUP_LOG_BREAKING.IsOpen = _isopen;
         }
 
+        // The crash-log notice leads to the sending-log tab, as the customer-voice and sending-log
+        // buttons do, with the window shown, or just closes.
+        private void BTN_LOG_BREAK_SEND_Click(object sender, RoutedEventArgs e)
+        {
+            PopupForLogNotice(false);
+            this.Show();
+            this.WindowState = WindowState.Normal;
+            BTN_USER_OPINION_Click(sender, e);
+            BTN_NAVI_SENDING_LOG_Click(sender, e);
+        }
+
+        private void BTN_LOG_BREAK_CLOSE_Click(object sender, RoutedEventArgs e)
+        {
+            PopupForLogNotice(false);
+        }
+
         private void PopupForLogDesc(Boolean _isopen)
         {
 

@@ -321,7 +321,7 @@ namespace SELSALIO.Utility
                         sw.WriteLine("Customer Complain : " + strlogDesc);
 
                         // get Disk Usage time check added v2.3.0.0
-                        string[] diskUsageTimestemp = pcHWInfo.DiskUsageTime;
+                        string[] diskUsageTimestemp = pcHWInfo.getUsageTime();
                         // Null entries, such as disks without a reading, are left out.
                         for(int i = 0; i < diskUsageTimestemp.Length; i++)
                         {

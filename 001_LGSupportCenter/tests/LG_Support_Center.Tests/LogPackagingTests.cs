@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading;
+using SELSALIO.Utility;
+using Xunit;
+
+namespace LG_Support_Center.Tests
+{
+    public class LogPackagingTests
+    {
+        [Fact]
+        public void CopyThreadTurnsTheLogFolderIntoAnEncryptedArchive()
+        {
+            string scratch = Path.Combine(Path.GetTempPath(), "lgsc-logs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(scratch);
+            string oldCwd = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = scratch;
+                var collector = new getLogs();
+                var events = new List<string>();
+                var done = new ManualResetEvent(false);
+                collector.EventUpdaterInfoModule += (s, e) =>
+                {
+                    events.Add(e.PropertyName);
+                    if (e.PropertyName == "ZIP_ARCHIVE_COMPLETE") done.Set();
+                };
+                // The folder is made and named as startGetLogFiles makes it.
+                string outdir = collector.createDirectory("MODEL_SN_2026-12-13-10-00-00");
+                File.WriteAllText(Path.Combine(scratch, "MODEL_SN_2026-12-13-10-00-00", "SystemLog.lgd"), "Model : MODEL");
+
+                new Thread(collector.copyThread).Start(outdir);
+                Assert.True(done.WaitOne(30000), "no ZIP_ARCHIVE_COMPLETE");
+
+                Assert.Equal(new[] { "LOG_COPY_COMPLETE", "ZIP_ARCHIVE_COMPLETE" }, events.ToArray());
+                Assert.False(Directory.Exists(Path.Combine(scratch, "MODEL_SN_2026-12-13-10-00-00")));
+                Assert.False(File.Exists(Path.Combine(scratch, "MODEL_SN_2026-12-13-10-00-00.zip")));
+                string archive = Path.Combine(scratch, "[AES]MODEL_SN_2026-12-13-10-00-00.zip");
+                Assert.True(File.Exists(archive));
+
+                string plain = Path.Combine(scratch, "plain.zip");
+                Crytography.AES256DecryptFile(archive, plain);
+                using (ZipArchive zip = ZipFile.OpenRead(plain))
+                {
+                    Assert.Equal(new[] { "SystemLog.lgd" }, zip.Entries.Select(x => x.FullName).ToArray());
+                    using (var reader = new StreamReader(zip.Entries[0].Open()))
+                        Assert.Equal("Model : MODEL", reader.ReadToEnd());
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = oldCwd;
+                Directory.Delete(scratch, true);
+            }
+        }
+    }
+}
