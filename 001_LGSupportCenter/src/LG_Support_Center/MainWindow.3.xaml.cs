@@ -199,7 +199,10 @@ namespace LG_Support_Center
 
                 HttpResponseMessage resultPost = httpclient.PostAsync(uri, content).GetAwaiter().GetResult();
                 response = resultPost;
+                data["upfile"].Dispose();
             }
+            // The archive's read stream is closed once posted, so SEND_COMPLETE can remove it.
+            formData.Dispose();
 
             try
             {
