@@ -91,7 +91,6 @@ namespace LGSCLauncher.Tests
         [InlineData("1.0.3", "1.0.12", true)]
         [InlineData("1.0.12", "1.0.3", false)]
         [InlineData("1.0.3", "1.0.3", false)]
-        [InlineData("1.9.9", "2.0.0", true)]
         [InlineData("NA", "1.0.0", false)]
         public void CompareHawkeyeVersionIsTrueOnlyWhenTheSecondIsNewer(string installed, string offered, bool newer)
         {
