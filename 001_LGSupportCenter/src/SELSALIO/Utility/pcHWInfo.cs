@@ -299,7 +299,10 @@ namespace SELSALIO.Utility
 				pcInfoKey.SetValue("Disk0 Size", strDiskSize[0], RegistryValueKind.String);
 
 				DateTime now = DateTime.Now;
-				pcInfoKey.SetValue("LogUploadDate", now.ToString(), RegistryValueKind.String);
+				// Stamped on the first run only: IsLogNeedToUpload compares dump files with the last
+				// log upload, which WriteLogCollectDate records.
+				if (pcInfoKey.GetValue("LogUploadDate") == null)
+					pcInfoKey.SetValue("LogUploadDate", now.ToString(), RegistryValueKind.String);
 
 				if (diskName[1] != null)
 				{
