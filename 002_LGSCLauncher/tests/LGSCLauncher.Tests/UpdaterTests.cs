@@ -21,8 +21,13 @@ namespace LGSCLauncher.Tests
             string served = Path.Combine(scratch, "served");
             Directory.CreateDirectory(served);
             string oldCwd = Environment.CurrentDirectory;
-            string oldHome = Environment.GetEnvironmentVariable("HOME");
-            bool keyExisted = Registry.Users.OpenSubKey(ParametersKey) != null;
+            string createdKey = FirstMissingKey(ParametersKey);
+            object oldVersion = createdKey == null ? Registry.Users.OpenSubKey(ParametersKey).GetValue("Version") : null;
+            // The downloader works in Documents\SELSALIO Support Center, which it empties first: a
+            // folder already there is moved aside for the test and put back after it.
+            string downloads = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "SELSALIO Support Center");
+            string moved = downloads + ".test-" + Guid.NewGuid().ToString("N");
+            if (Directory.Exists(downloads)) Directory.Move(downloads, moved);
             int port = FreePort();
             var listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -46,7 +51,6 @@ namespace LGSCLauncher.Tests
                     key.SetValue("Version", "1.0.2");
                 }
                 Environment.CurrentDirectory = scratch;
-                Environment.SetEnvironmentVariable("HOME", scratch);
 
                 var info = new UpdaterInfoModule();
                 var downloader = new UpdaterDownloadModule();
@@ -70,18 +74,22 @@ namespace LGSCLauncher.Tests
                 List<UPDATE_INFO_T> list = info.GetUpdateInfoList();
                 Assert.Equal(new[] { "1.0.3", "1.0.12" }, list.ConvertAll(i => i.version).ToArray());
                 string folder = downloader.GetDownloadFolder();
+                Assert.Equal(downloads, folder);
                 Assert.Equal("three", File.ReadAllText(Path.Combine(folder, "sc_1.0.3.zip")));
                 Assert.Equal("twelve", File.ReadAllText(Path.Combine(folder, "sc_1.0.12.zip")));
             }
             finally
             {
                 Environment.CurrentDirectory = oldCwd;
-                Environment.SetEnvironmentVariable("HOME", oldHome);
                 listener.Stop();
-                if (keyExisted)
-                    Registry.Users.OpenSubKey(ParametersKey, true).DeleteValue("Version", false);
+                if (createdKey != null)
+                    Registry.Users.DeleteSubKeyTree(createdKey, false);
+                else if (oldVersion != null)
+                    Registry.Users.OpenSubKey(ParametersKey, true).SetValue("Version", oldVersion);
                 else
-                    Registry.Users.DeleteSubKeyTree(ParametersKey, false);
+                    Registry.Users.OpenSubKey(ParametersKey, true).DeleteValue("Version", false);
+                if (Directory.Exists(downloads)) Directory.Delete(downloads, true);
+                if (Directory.Exists(moved)) Directory.Move(moved, downloads);
                 Directory.Delete(scratch, true);
             }
         }
@@ -95,6 +103,19 @@ namespace LGSCLauncher.Tests
         public void CompareHawkeyeVersionIsTrueOnlyWhenTheSecondIsNewer(string installed, string offered, bool newer)
         {
             Assert.Equal(newer, UpdaterUtil.Instance.CompareHawkeyeVersion(installed, offered));
+        }
+
+        // The highest key of path that does not exist yet (the one the test creates), or null.
+        static string FirstMissingKey(string path)
+        {
+            string[] parts = path.Split('\\');
+            for (int i = 1; i <= parts.Length; i++)
+            {
+                string prefix = string.Join("\\", parts, 0, i);
+                using (RegistryKey key = Registry.Users.OpenSubKey(prefix))
+                    if (key == null) return prefix;
+            }
+            return null;
         }
 
         static string Item(string type, string version, string file)
