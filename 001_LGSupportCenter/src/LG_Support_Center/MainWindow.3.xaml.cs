@@ -385,6 +385,8 @@ namespace LG_Support_Center
                                                 GRID_RESET_COMPLETE.Visibility = Visibility.Hidden;
                                                 GRID_COMPLETE_SEND_LOG.Visibility = Visibility.Hidden;
                                                 IMG_TITLE_FAQ.Visibility = Visibility.Hidden;
+                                                BTN_HOME8.Visibility = Visibility.Visible;
+                                                GRID_NAVI_MENU.Visibility = Visibility.Visible;
                                                 GRID_WEB_BROWSING_SPACE.Visibility = Visibility.Hidden;
                                                 BTN_ADSS_SOLVE.IsEnabled = false;
                                                 TXT_RESULT_ADSS_SELF_PROB_DESC4.Visibility = Visibility.Hidden;

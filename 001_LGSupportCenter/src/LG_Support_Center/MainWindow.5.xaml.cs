@@ -269,6 +269,9 @@ namespace LG_Support_Center
 
                 GRID_NT_FAQ_ACTION.Visibility = Visibility.Hidden;
                 GRID_DT_FAQ_ACTION.Visibility = Visibility.Hidden;
+                GRID_ADSS_ACTION.Visibility = Visibility.Hidden;
+                BTN_NAVI_ADSS.Visibility = Visibility.Visible;
+                IMG_NAVI_SYSTEM_ADSS.Visibility = Visibility.Hidden;
                 GRID_NT_SIMPLE_ACTION.Visibility = Visibility.Visible;
                 GRID_DT_SIMPLE_ACTION.Visibility = Visibility.Hidden;
                 IMG_NT_CATEGORY.Source = new BitmapImage(new Uri("pack://application:,,,/Resources/tab_notebook_nor.png"));
@@ -277,6 +280,16 @@ namespace LG_Support_Center
         }
 
         #region <<빠른 실행 버튼>>
+        // The simple-solution buttons share this handler; each carries its ServiceSite address in Tag.
+        private void BTN_WEB_LINK_SIMPLE_SOLUTION_Click(object sender, RoutedEventArgs e)
+        {
+            if (!IsInternetConnected)
+            {
+                UIBlockInternet();
+                return;
+            }
+            NetworkClient.openWebSite((string)((FrameworkElement)sender).Tag);
+        }
         private void BTN_WEB_LINK_NT_FAQ_WHOLE_Click(object sender, RoutedEventArgs e)
         {
             // Each FAQ button checks the connection first. When offline it shows the internet
