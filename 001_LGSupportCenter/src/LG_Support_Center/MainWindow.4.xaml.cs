@@ -174,8 +174,9 @@ namespace LG_Support_Center
             }
         }
         /// <summary>
-        /// Waits until the browser has loaded its page and then shows the web page window over the
-        /// browsing space; false when no page arrives within WEB_LOADING_TIMEOUT_MS.
+        /// Waits until the browser has loaded its page and then, while a web screen is still shown,
+        /// shows the web page window over the browsing space; false when no page arrives within
+        /// WEB_LOADING_TIMEOUT_MS.
         /// </summary>
         private const int WEB_LOADING_TIMEOUT_MS = 15000;
         private async System.Threading.Tasks.Task<bool> AsyncWebLoadingCompleted(System.Windows.Forms.WebBrowser targetWebView)
@@ -189,7 +190,7 @@ namespace LG_Support_Center
             {
                 return false;
             }
-            if (webPage != null)
+            if (webPage != null && (IMG_IMPROVE_OPINION.IsVisible || GRID_REMOTE_RESERVE.IsVisible))
             {
                 webPage.Visibility = Visibility.Visible;
             }
