@@ -35,27 +35,20 @@ namespace WMIConn
 
         /// <summary>
         /// keyPath is written as in WQL, with doubled backslashes; a trailing separator is dropped.
-        /// With a valueName only that value is watched. A failed query (no WMI) is only logged.
+        /// The whole key is watched (valueName is not used). A failed query (no WMI) is only logged.
         /// </summary>
         public void InitListenWMIRegistryEvent(string hive, string keyPath, string valueName, RegEventType eventType)
         {
             string key = keyPath.TrimEnd('\\');
             List<string> queries = new List<string>();
 
-            if (valueName != null)
+            if ((eventType & (RegEventType.Created | RegEventType.Deleted)) != 0)
             {
-                queries.Add(String.Format("SELECT * FROM RegistryValueChangeEvent WHERE Hive='{0}' AND KeyPath='{1}' AND ValueName='{2}'", hive, key, valueName));
+                queries.Add(String.Format("SELECT * FROM RegistryTreeChangeEvent WHERE Hive='{0}' AND RootPath='{1}'", hive, key));
             }
-            else
+            if ((eventType & RegEventType.Modified) != 0)
             {
-                if ((eventType & (RegEventType.Created | RegEventType.Deleted)) != 0)
-                {
-                    queries.Add(String.Format("SELECT * FROM RegistryTreeChangeEvent WHERE Hive='{0}' AND RootPath='{1}'", hive, key));
-                }
-                if ((eventType & RegEventType.Modified) != 0)
-                {
-                    queries.Add(String.Format("SELECT * FROM RegistryKeyChangeEvent WHERE Hive='{0}' AND KeyPath='{1}'", hive, key));
-                }
+                queries.Add(String.Format("SELECT * FROM RegistryKeyChangeEvent WHERE Hive='{0}' AND KeyPath='{1}'", hive, key));
             }
 
             foreach (string query in queries)
