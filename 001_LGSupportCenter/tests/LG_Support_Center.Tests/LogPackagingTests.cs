@@ -7,6 +7,9 @@ using System.Threading;
 using SELSALIO.Utility;
 using Xunit;
 
+// The test classes run one after another: under Mono the dllmapped kernel32 stand-in is now and then missed when they run in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace LG_Support_Center.Tests
 {
     public class LogPackagingTests
