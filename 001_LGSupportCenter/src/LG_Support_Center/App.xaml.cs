@@ -80,7 +80,8 @@ namespace LG_Support_Center
                 }
                 catch (Exception e1)
                 {
-                    Environment.Exit(0);
+                    // A failed start ends with an error code, not as a success.
+                    Environment.Exit(1);
                 }
 
 

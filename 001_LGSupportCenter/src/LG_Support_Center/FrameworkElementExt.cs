@@ -19,9 +19,12 @@ namespace LG_Support_Center
             if (parent == null)
                 return;
 
-            // Max throws when the element is the only child of the panel.
-            var maxZ = parent.Children.OfType<UIElement>()
-              .Where(x => x != element)
+            // The only child of its panel has no sibling to rise above, so nothing changes.
+            var siblings = parent.Children.OfType<UIElement>()
+              .Where(x => x != element);
+            if (!siblings.Any())
+                return;
+            var maxZ = siblings
               .Select(x => Panel.GetZIndex(x))
               .Max();
 

@@ -617,9 +617,7 @@ namespace LG_Support_Center
                             else
                             {
                                 TXT_OPTIMIZE_POST_SIZE.Text = PostDiskSize.ToString() + "MB";
-                                // The upper text shows raw MB, but the lower text formats that
-                                // same MB value with a GB suffix.
-                                TXT_OPTIMIZE_POST_SIZE_BELOW.Text = string.Format("{0:F1}GB", PostDiskSize);
+                                TXT_OPTIMIZE_POST_SIZE_BELOW.Text = PostDiskSize.ToString() + "MB";
                             }
 
                             // Swaps the before and after views and enables the start buttons again
@@ -667,7 +665,9 @@ namespace LG_Support_Center
                                     // The server folder is deleted again on every retry, up to 6
                                     // times, as well as the local file. An exception here also
                                     // ends the retries and is only written to the console.
-                                    FTPManager.DeleteDirectory(createdFTPDir);
+                                    // Only a send through FTP has made a server folder.
+                                    if (createdFTPDir != null)
+                                        FTPManager.DeleteDirectory(createdFTPDir);
                                     Thread.Sleep(200);
                                 } while (File.Exists(removeFile) == true && removeCnt <= 5);
                             }

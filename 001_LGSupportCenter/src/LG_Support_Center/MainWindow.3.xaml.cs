@@ -97,15 +97,24 @@ namespace LG_Support_Center
                 //https 요청이 실패하여 needToUseHttp가 true인 경우에만 http 로직을 사용.
                 if (needToUseHttp)
                 {
-                    var wc = new WebClient();
-                    wc.Headers[HttpRequestHeader.ContentType] = "application/json";
-                    wc.Headers[HttpRequestHeader.Accept] = "application/json";
-                    wc.UseDefaultCredentials = true;
+                    try
+                    {
+                        var wc = new WebClient();
+                        wc.Headers[HttpRequestHeader.ContentType] = "application/json";
+                        wc.Headers[HttpRequestHeader.Accept] = "application/json";
+                        wc.UseDefaultCredentials = true;
 
-                    responseUri = "http://logupload.example:3321/api/ftpUpload";
-                    var respWeb = wc.UploadString(responseUri, jsonStr);
-                    Log.Information(respWeb);
-                    Log.Information("HTTP 프로그램 실행 - CS 프로세스 정상 처리(http:3321)");
+                        responseUri = "http://logupload.example:3321/api/ftpUpload";
+                        var respWeb = wc.UploadString(responseUri, jsonStr);
+                        Log.Information(respWeb);
+                        Log.Information("HTTP 프로그램 실행 - CS 프로세스 정상 처리(http:3321)");
+                    }
+                    catch (Exception e)
+                    {
+                        Log.Error(e, "HTTP 프로그램 실행 - CS 프로세스 에러(http:3321)");
+                        UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                        return;
+                    }
                 }
 
                 Log.Information("Upload To Server is completed.");
@@ -146,7 +155,17 @@ namespace LG_Support_Center
             string responseBaseUri = "http://203.0.113.10:12098";
 
             string beforeResponseUri = responseBaseUri + "/api/ReceiveLGSCInstalLog2" + "/RefreshProgramState";
-            string respWebString = wctt.UploadString(beforeResponseUri, jsonStrtt);
+            string respWebString;
+            try
+            {
+                respWebString = wctt.UploadString(beforeResponseUri, jsonStrtt);
+            }
+            catch (Exception e)
+            {
+                Log.Error(e, "로그서버 상태 전송 실패");
+                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                return;
+            }
             Log.Information(respWebString);
 
 
@@ -195,10 +214,21 @@ namespace LG_Support_Center
                 Dictionary<string, HttpContent> data = new Dictionary<string, HttpContent>();
                 data.Add("upfile", new StreamContent(File.OpenRead(logFile)));
 
-                var content = new FormUrlEncodedContent(FormUploadAsyncACSII(serverPath, data, ""));
+                try
+                {
+                    var content = new FormUrlEncodedContent(FormUploadAsyncACSII(serverPath, data, ""));
 
-                HttpResponseMessage resultPost = httpclient.PostAsync(uri, content).GetAwaiter().GetResult();
-                response = resultPost;
+                    HttpResponseMessage resultPost = httpclient.PostAsync(uri, content).GetAwaiter().GetResult();
+                    response = resultPost;
+                }
+                catch (Exception e)
+                {
+                    Log.Error(e, "로그서버 업로드 실패");
+                    data["upfile"].Dispose();
+                    formData.Dispose();
+                    UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                    return;
+                }
                 data["upfile"].Dispose();
             }
             // The archive's read stream is closed once posted, so SEND_COMPLETE can remove it.
@@ -213,12 +243,14 @@ namespace LG_Support_Center
             catch
             {
                 Log.Information("로그서버 업로드 실패");
+                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
                 return;
             }
 
             if (!response.IsSuccessStatusCode)
             {
                 Log.Information("로그서버 업로드 실패");
+                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
                 return;
             }
 
@@ -264,7 +296,17 @@ namespace LG_Support_Center
             string tmpResponseUri = "http://203.0.113.10:12098/api/ReceiveLGSCInstalLog2" + "/StateEnd02";
 
 
-            string respWebEnd = wcEnd.UploadString(tmpResponseUri, jsonEndStr);
+            string respWebEnd;
+            try
+            {
+                respWebEnd = wcEnd.UploadString(tmpResponseUri, jsonEndStr);
+            }
+            catch (Exception e)
+            {
+                Log.Error(e, "로그서버 상태 전송 실패");
+                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                return;
+            }
 
             Log.Information(tmpResponseUri + respWebEnd + "로그서버 업로드 성공");
             UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_COMPLETE"));
@@ -715,7 +757,7 @@ namespace LG_Support_Center
         {
             DateTime usedDate = DateTime.MaxValue;
 
-            using (RegistryKey regKey = Registry.Users.OpenSubKey(".DEFAULT\\Software\\LGE\\SELSALIO Support Center\\Info", true))
+            using (RegistryKey regKey = Registry.Users.OpenSubKey(".DEFAULT\\Software\\LGE\\SELSALIO Support Center\\Info", false))
             {
                 if (regKey != null)
                 {
@@ -731,9 +773,9 @@ namespace LG_Support_Center
             // Create a new FileSystemWatcher and set its properties.
             watcher = new FileSystemWatcher();
             watcher.Path = path;
-            /* Watch for changes in LastAccess and LastWrite times, and
-               the renaming of files or directories. */
-            watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite | NotifyFilters.LastAccess;
+            /* Watch for changes in LastWrite times, and the renaming of files or directories;
+               a dump that is only read raises nothing. */
+            watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite;
             // Only watch dump files.
             watcher.Filter = "*.dmp";
 

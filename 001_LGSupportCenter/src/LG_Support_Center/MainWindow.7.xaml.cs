@@ -41,7 +41,7 @@ namespace LG_Support_Center
 				// Stored before the directory is created, so createdFTPDir is already set when a
 				// later step in the try fails.
 				createdFTPDir = uploadfolder;
-				FTPManager.createDirectory(uploadfolder);
+				await FTPManager.createDirectory(uploadfolder);
 				// The remote name is the folder name with an "[AES]" prefix and ".zip" suffix, so
 				// "C:\\logs\\A1" becomes "[AES]A1.zip" in host/A1.
 				fileName = "[AES]" + fileName + ".zip";
@@ -75,7 +75,12 @@ namespace LG_Support_Center
 			{
 				var request = (HttpWebRequest)WebRequest.Create(url);
 				request.Timeout = 10000; //10 seconds
-				using (var response = await request.GetResponseAsync())
+				// Timeout does not hold for an async request, so the wait is capped here and the
+				// request aborted, which ends it with a WebException.
+				var responseTask = request.GetResponseAsync();
+				if (await System.Threading.Tasks.Task.WhenAny(responseTask, System.Threading.Tasks.Task.Delay(request.Timeout)) != responseTask)
+					request.Abort();
+				using (var response = await responseTask)
 				{
 					this.Dispatcher.Invoke(DispatcherPriority.Normal, (Action)(() => {
 						webPage.Visibility = Visibility.Visible;

@@ -33,8 +33,9 @@ namespace LG_Support_Center
     /// </summary>
     public partial class MainWindow : Window
     {
-        private readonly string hostAccount = "loguser";
-        private readonly string password = "<FTP_PASSWORD>";
+        // The log account comes from the program's config (FtpUserID, FtpUserPW), not from the code.
+        private readonly string hostAccount = Properties.Settings.Default.FtpUserID;
+        private readonly string password = Properties.Settings.Default.FtpUserPW;
 
         private string hostUrl = @"ftp://loguser@203.0.113.10/LOG_FROM_CUSTOMER";
 
@@ -451,6 +452,7 @@ namespace LG_Support_Center
                 {
                     EmptyWorkingSet(process.Handle);
                 }
+                process.Dispose();
             }
         }
         #endregion 

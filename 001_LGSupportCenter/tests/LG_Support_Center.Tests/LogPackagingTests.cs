@@ -59,5 +59,39 @@ namespace LG_Support_Center.Tests
                 Directory.Delete(scratch, true);
             }
         }
+
+        [Fact]
+        public void AnArchiveThatCannotBeEncryptedEndsTheSendAsFailed()
+        {
+            string scratch = Path.Combine(Path.GetTempPath(), "lgsc-logs-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(scratch);
+            string oldCwd = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = scratch;
+                Assert.ThrowsAny<IOException>(() => Crytography.AES256EncryptFile(Path.Combine(scratch, "missing.zip"), Path.Combine(scratch, "out.zip")));
+                File.WriteAllBytes(Path.Combine(scratch, "cut.zip"), new byte[] { 1, 2, 3, 4, 5 });
+                Assert.ThrowsAny<Exception>(() => Crytography.AES256DecryptFile(Path.Combine(scratch, "cut.zip"), Path.Combine(scratch, "plain.zip")));
+
+                var collector = new getLogs();
+                var events = new List<string>();
+                collector.EventUpdaterInfoModule += (s, e) => events.Add(e.PropertyName);
+                string outdir = collector.createDirectory("MODEL_SN_2026-12-13-11-00-00");
+                File.WriteAllText(Path.Combine(outdir, "SystemLog.lgd"), "Model : MODEL");
+                // A folder where the encrypted archive goes keeps it from being written.
+                Directory.CreateDirectory(Path.Combine(scratch, "[AES]MODEL_SN_2026-12-13-11-00-00.zip"));
+
+                var copy = new Thread(collector.copyThread);
+                copy.Start(outdir);
+                Assert.True(copy.Join(30000));
+
+                Assert.Equal(new[] { "LOG_COPY_COMPLETE", "SEND_FAIL" }, events.ToArray());
+            }
+            finally
+            {
+                Environment.CurrentDirectory = oldCwd;
+                Directory.Delete(scratch, true);
+            }
+        }
     }
 }

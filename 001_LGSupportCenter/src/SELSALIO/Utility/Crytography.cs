@@ -15,16 +15,18 @@ namespace SELSALIO.Utility
         // @param string FileOut    
         public static void AES256EncryptFile(string FileIn, string FileOut)
         {
+            FileStream FO = null;
+            FileStream FIn = null;
             try
             {
-                FileStream FO = new FileStream(FileOut, FileMode.Create);
+                FO = new FileStream(FileOut, FileMode.Create);
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 
                 RMCrypto.Key = System.Text.Encoding.Unicode.GetBytes(SymetricKey);
                 RMCrypto.IV = new byte[] { 0x00, 0x01, 0x00, 0x02, 0x05, 0x09, 0x05, 0x09, 0x00, 0x04, 0x08, 0x00, 0x00, 0x00, 0x00, 0x00 };
             
                 CryptoStream CSEncStream = new CryptoStream(FO, RMCrypto.CreateEncryptor(RMCrypto.Key, RMCrypto.IV), CryptoStreamMode.Write);
-                FileStream FIn = new FileStream(FileIn, FileMode.Open);
+                FIn = new FileStream(FileIn, FileMode.Open);
 
                 int data;
                 while ((data = FIn.ReadByte()) != -1)
@@ -38,6 +40,10 @@ namespace SELSALIO.Utility
             catch (System.Exception e)
             {			
                 e.ToString();
+                // The files are let go, and the caller learns that no encrypted file was written.
+                FIn?.Close();
+                FO?.Close();
+                throw;
             }
         }
 
@@ -47,9 +53,11 @@ namespace SELSALIO.Utility
         // @param string FileOut
         public static void AES256DecryptFile(string FileIn, string FileOut)
         {
+            FileStream FIn = null;
+            FileStream FOut = null;
             try
             {
-                FileStream FIn = new FileStream(FileIn, FileMode.Open);
+                FIn = new FileStream(FileIn, FileMode.Open);
                 RijndaelManaged RMCrypto = new RijndaelManaged();
 
                 RMCrypto.Key = System.Text.Encoding.Unicode.GetBytes(SymetricKey);
@@ -57,7 +65,7 @@ namespace SELSALIO.Utility
                 RMCrypto.IV = new byte[] { 0x00, 0x01, 0x00, 0x02, 0x05, 0x09, 0x05, 0x09, 0x00, 0x04, 0x08, 0x00, 0x00, 0x00, 0x00, 0x00 };
 
                 CryptoStream CSDecStream = new CryptoStream(FIn, RMCrypto.CreateDecryptor(RMCrypto.Key, RMCrypto.IV), CryptoStreamMode.Read);
-                FileStream FOut = new FileStream(FileOut, FileMode.Create);
+                FOut = new FileStream(FileOut, FileMode.Create);
 
                 int data;
                 while ((data = CSDecStream.ReadByte()) != -1)
@@ -72,6 +80,10 @@ namespace SELSALIO.Utility
             catch (System.Exception e)
             {
                 e.ToString();
+                // A corrupt or wrongly padded input is reported, not left as a silently cut output.
+                FOut?.Close();
+                FIn?.Close();
+                throw;
             }
         }
 

@@ -79,7 +79,7 @@ namespace SELSALIO.Utility
                 EventUpdaterInfoModule(EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
                 return false;
             }
-            return true;
+            return fileUploadCheck;
         }
 
         /// <summary>
@@ -88,6 +88,7 @@ namespace SELSALIO.Utility
         /// </summary>
         public async Task<Boolean> recursiveUpload(String dirPath, String uploadPath)
         {
+            bool uploaded = true;
             try
             {
                 // The "*.*" pattern lists every file, including ones without an extension.
@@ -99,14 +100,16 @@ namespace SELSALIO.Utility
                 foreach (String str in files)
                 {
                     file = str;
-                    await uploadData(file, uploadPath + "/" + Path.GetFileName(file), progressBar1);
+                    if (await uploadData(file, uploadPath + "/" + Path.GetFileName(file), progressBar1) == false)
+                        uploaded = false;
                 }
 
                 foreach (String str in dirs)
                 {
                     dir = str;
-                    createDirectory(uploadPath + "/" + Path.GetFileName(dir));
-                    await recursiveUpload(dir, uploadPath + "/" + Path.GetFileName(dir));
+                    await createDirectory(uploadPath + "/" + Path.GetFileName(dir));
+                    if (await recursiveUpload(dir, uploadPath + "/" + Path.GetFileName(dir)) == false)
+                        uploaded = false;
                 }
 
             }
@@ -115,14 +118,14 @@ namespace SELSALIO.Utility
                 EventUpdaterInfoModule(EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
                 return false;
             }
-            return true;
+            return uploaded;
         }
 
         /// <summary>
         /// This creates one remote folder given as a full FTP URI. Failures are logged and reported
         /// as SEND_FAIL instead of being thrown.
         /// </summary>
-        public async void createDirectory(String newDirectory)
+        public async Task createDirectory(String newDirectory)
         {
             try
             {
@@ -144,7 +147,7 @@ namespace SELSALIO.Utility
                 LogWrite.WriteToLog("[FUNC] createDirectory in FTPManagemet");
                 // For an FTP request the response carried by the WebException is an
                 // FtpWebResponse, and its status code is logged before the details.
-                LogWrite.WriteToLog("Status code : " + ((FtpWebResponse)e.Response).StatusCode);
+                LogWrite.WriteToLog("Status code : " + (e.Response as FtpWebResponse)?.StatusCode);
                 LogWrite.WriteToLog(e.ToString());
                 ftpClient = null;
                 if (ftpResponse != null)
@@ -180,7 +183,7 @@ namespace SELSALIO.Utility
             catch (WebException e)
             {
                 LogWrite.WriteToLog("[FUNC] RemoveDirectory in FTPManagemet");
-                LogWrite.WriteToLog("Status code : " + ((FtpWebResponse)e.Response).StatusCode);
+                LogWrite.WriteToLog("Status code : " + (e.Response as FtpWebResponse)?.StatusCode);
                 LogWrite.WriteToLog(e.ToString());
                 ftpClient = null;
                 if (ftpResponse != null)
@@ -191,8 +194,9 @@ namespace SELSALIO.Utility
             }
         }
         /// <summary>
-        /// A successful upload raises SEND_COMPLETE and returns true. A WebException raises
-        /// SEND_FAIL and returns false, and other exception types propagate to the caller.
+        /// A successful upload raises SEND_COMPLETE and returns true. A WebException or IOException
+        /// (such as a locked local file) raises SEND_FAIL and returns false, and other exception
+        /// types propagate to the caller.
         /// </summary>
         public async Task<Boolean> uploadData(String localFile, String remoteFile, ProgressBar progressBar1)
         {
@@ -207,8 +211,6 @@ namespace SELSALIO.Utility
                 ftpClient.KeepAlive = true;
                 ftpClient.UsePassive = true;
                 ftpClient.Method = WebRequestMethods.Ftp.UploadFile;
-                ftpResponse = (FtpWebResponse)ftpClient.GetResponse();
-                ftpResponse.Close();
 
                 ftpStream = await ftpClient.GetRequestStreamAsync();
 
@@ -234,17 +236,20 @@ namespace SELSALIO.Utility
                     else
                         progressBar1.Value = progressBar1.Maximum;
                 }
+                // The request stream is closed first; the server's answer to the upload comes after.
+                ftpStream.Close();
+                ftpResponse = (FtpWebResponse)ftpClient.GetResponse();
 
             }
-            catch (WebException e)
+            catch (Exception e) when (e is WebException || e is IOException)
             {
                 LogWrite.WriteToLog("[FUNC] uploadData in FTPManagemet class");
-                LogWrite.WriteToLog("Status code : " + ftpResponse.StatusCode);
+                LogWrite.WriteToLog("Status code : " + ((e as WebException)?.Response as FtpWebResponse)?.StatusCode);
                 LogWrite.WriteToLog(e.ToString());
                 EventUpdaterInfoModule(EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
-                ftpResponse.Close();
-                localFileStream.Close();
-                ftpStream.Close();
+                ftpResponse?.Close();
+                localFileStream?.Close();
+                ftpStream?.Close();
                 ftpClient = null;
 
                 return false;

@@ -17,6 +17,9 @@ namespace SELSALIO.Utility
         [DllImport("kernel32.dll", SetLastError = true)]
         private static extern bool FreeConsole();
 
+        private TextWriterTraceListener fileListener;
+        private ConsoleTraceListener consoleListener;
+
         /// <summary>
         /// File.CreateText replaces an existing file of that name in the current directory. Each
         /// new instance adds more listeners, so messages are then written more than once.
@@ -26,16 +29,22 @@ namespace SELSALIO.Utility
             string currentTime = System.Environment.CurrentDirectory;
             currentTime = Path.Combine(currentTime, LogFileName);
             //Add File Listener to catch the Trace
-            Trace.Listeners.Add(new TextWriterTraceListener(File.CreateText(currentTime)));
-            Trace.Listeners.Add(new ConsoleTraceListener());
+            fileListener = new TextWriterTraceListener(File.CreateText(currentTime));
+            consoleListener = new ConsoleTraceListener();
+            Trace.Listeners.Add(fileListener);
+            Trace.Listeners.Add(consoleListener);
             // Flushes after every write, so the log survives a crash.
             Trace.AutoFlush = true; //Set Auto Flush            
         }
 
         public void CloseLog()
         {
-            // Only detaches the console; the trace listeners and the log file stay open.
+            // Detaches the console, then removes and closes this logger's listeners and its file.
             FreeConsole();
+            Trace.Listeners.Remove(fileListener);
+            Trace.Listeners.Remove(consoleListener);
+            fileListener.Close();
+            consoleListener.Close();
         }
 
         public static void WriteToLog(bool isSuccess, string str)

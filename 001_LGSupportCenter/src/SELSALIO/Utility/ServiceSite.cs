@@ -66,7 +66,7 @@ namespace SELSALIO.Utility
         public static readonly string NT_SIMPLE_SOLUTION_MANUAL = "https://www.helpdesk.example/search/manualTotalSearchPage.do?oldKeyWord=";
         public static readonly string NT_SIMPLE_SOLUTION_DRIVER_DATA = "https://www.helpdesk.example/search/driverSoftTotalSearchPage.do?oldKeyWord=";
 
-        public static readonly string NT_MOVIE_SOLUTION = "http://www.helpdesk.example/cs/online/ProblemSolvingListCmd.laf?categoryCode=1011&categoryDepth=3&orderby=MODIFY_DATEtargetRow=1";
-        public static readonly string DT_MOVIE_SOLUTION = "http://www.helpdesk.example/cs/online/ProblemSolvingListCmd.laf?categoryCode=1012&categoryDepth=3&orderby=MODIFY_DATEtargetRow=1";
+        public static readonly string NT_MOVIE_SOLUTION = "http://www.helpdesk.example/cs/online/ProblemSolvingListCmd.laf?categoryCode=1011&categoryDepth=3&orderby=MODIFY_DATE&targetRow=1";
+        public static readonly string DT_MOVIE_SOLUTION = "http://www.helpdesk.example/cs/online/ProblemSolvingListCmd.laf?categoryCode=1012&categoryDepth=3&orderby=MODIFY_DATE&targetRow=1";
     }
 }

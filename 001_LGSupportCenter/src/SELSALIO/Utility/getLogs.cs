@@ -40,7 +40,7 @@ namespace SELSALIO.Utility
         /// Windows-relative paths are built once, when the instance is created.
         /// </summary>
         private readonly string LOG_LGPS_FOLDER_1 = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\LGPS\\lgpslog";
-        private readonly string LOG_LGPS_FOLDER_2 = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + " \\lgpslog";
+        private readonly string LOG_LGPS_FOLDER_2 = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\lgpslog";
         private readonly string LOG_DNA_FOLDER = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\SELSALIO Software\\SELSALIO DnA Center";
         private readonly string LOG_MINIDUMP_FOLDER = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\Minidump";
         private readonly string LOG_MEMORYDMP_FILE = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\memory.dmp";
@@ -92,7 +92,7 @@ namespace SELSALIO.Utility
                 // set create path
                 string outputPath = System.IO.Directory.GetCurrentDirectory();
                 // No check for invalid characters happens here; startGetLogFiles checks the name
-                // after this call.
+                // before this call.
                 outputPath += "\\" + dirName;
 
                 // dir 생성
@@ -194,7 +194,7 @@ namespace SELSALIO.Utility
                 return false;
             }
 
-            return false;
+            return true;
         }
 
 
@@ -268,17 +268,16 @@ namespace SELSALIO.Utility
             // copyThread later takes the zip name from the same last path segment.
             createdDirName = filenameFormat;
 
-            // Make directory
-            string outdir = createDirectory(createdDirName);
-
             // Model or serial text can carry path characters; such names are rejected before any
-            // data is written.
+            // folder is made or data is written.
             if (filenameFormat.Contains('\\') || filenameFormat.Contains('/') || filenameFormat.Contains(':') || filenameFormat.Contains('*') || filenameFormat.Contains('?') || filenameFormat.Contains('\"') || filenameFormat.Contains('?') || filenameFormat.Contains('<') || filenameFormat.Contains('>') || filenameFormat.Contains('|'))
             {
                 LogWrite.WriteToLog("Log Directory is including wrong character : " + filenameFormat);
                 return "logdirFail";
             }
-            
+
+            // Make directory
+            string outdir = createDirectory(createdDirName);
 
             // write system component ver in txt file form.
             try
@@ -352,6 +351,8 @@ namespace SELSALIO.Utility
                             // Entries without a device name are dropped.
                             if (item["DeviceName"] != null) sw.WriteLine(driverInfo);
                         }
+                        items.Dispose();
+                        searchProcedure.Dispose();
                   
                     }
                     catch (Exception)
@@ -413,8 +414,9 @@ namespace SELSALIO.Utility
                 psi.Arguments = "/capturefm \""+ targetPath+ "\"";
                 string sysModel =  pcHWInfo.SystemModelName;
                 // The firmware capture runs only when the model name contains a hyphen.
+                // A missing or failing firmware tool does not keep dxdiag from running.
                 if (sysModel.ToUpper().Contains("-")){
-                    Process.Start(psi).WaitForExit();
+                    try { Process.Start(psi).WaitForExit(); } catch { }
                 }
                 
 
@@ -495,8 +497,16 @@ namespace SELSALIO.Utility
             string sourceZipName = Path.Combine(System.IO.Directory.GetCurrentDirectory(), filename);
             archiveToZip(outputPath, sourceZipName);
 
-            // encryption
-            Crytography.AES256EncryptFile(sourceZipName, encryptionFilename);
+            // encryption; when it fails the send ends as failed, as no archive was written.
+            try
+            {
+                Crytography.AES256EncryptFile(sourceZipName, encryptionFilename);
+            }
+            catch (Exception)
+            {
+                this.EventUpdaterInfoModule.Invoke(this.EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
+                return;
+            }
 
             // The plain zip is removed so that only the encrypted copy remains.
             File.Delete(sourceZipName);

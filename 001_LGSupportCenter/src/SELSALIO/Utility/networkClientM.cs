@@ -150,6 +150,7 @@ namespace SELSALIO.Utility
 				proc.StartInfo = info;
 
 				proc.Start();
+				proc.Dispose();
 				invokeTag = true;
 			}
 			catch(Exception e)

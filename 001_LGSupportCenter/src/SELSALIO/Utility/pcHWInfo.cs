@@ -292,11 +292,11 @@ namespace SELSALIO.Utility
 				pcInfoKey.SetValue("S/N", SerialNumber, RegistryValueKind.String);
                 pcInfoKey.SetValue("ServicePack", OSCsdversion, RegistryValueKind.String);
 
-                // Writes Disk0 even when no disk matched; SetValue throws on a null value, which
-                // ends the method before NTModel is written.
-                pcInfoKey.SetValue("Disk0 Type", diskType[0], RegistryValueKind.String);
-				pcInfoKey.SetValue("Disk0 Name", diskName[0], RegistryValueKind.String);
-				pcInfoKey.SetValue("Disk0 Size", strDiskSize[0], RegistryValueKind.String);
+                // Writes Disk0 even when no disk matched, then as empty text, since SetValue throws
+                // on a null value.
+                pcInfoKey.SetValue("Disk0 Type", diskType[0] ?? String.Empty, RegistryValueKind.String);
+				pcInfoKey.SetValue("Disk0 Name", diskName[0] ?? String.Empty, RegistryValueKind.String);
+				pcInfoKey.SetValue("Disk0 Size", strDiskSize[0] ?? String.Empty, RegistryValueKind.String);
 
 				DateTime now = DateTime.Now;
 				// Stamped on the first run only: IsLogNeedToUpload compares dump files with the last
@@ -327,6 +327,7 @@ namespace SELSALIO.Utility
 				if (firstModelName.ToUpper().Contains('T'))
 				{
 					IsNTModel = 0;
+					pcInfoKey.SetValue("NTModel", IsNTModel, RegistryValueKind.DWord);
 					IsTabletPC = true;
 					capacityInBytes = 0;
 					oMs = new ManagementScope("\\\\.\\ROOT\\cimv2");
@@ -395,7 +396,11 @@ namespace SELSALIO.Utility
 				String[] regArray = rKey.GetSubKeyNames();
 				for (int i = 0; i < regArray.Length; i++)
 				{
-					if (path.Substring(path.LastIndexOf("\\") + 1) == regArray.ToArray()[i]) return true;
+					if (path.Substring(path.LastIndexOf("\\") + 1) == regArray.ToArray()[i])
+					{
+						rKey.Close();
+						return true;
+					}
 				}
 				rKey.Close();
 				return false;
@@ -408,8 +413,10 @@ namespace SELSALIO.Utility
 		}
 
 		/// <summary>
-		/// Layout of one 12-byte SMART attribute entry copied from the raw vendor data.
+		/// Layout of one 12-byte SMART attribute entry copied from the raw vendor data; VendorData
+		/// holds the worst value, the six raw bytes and the reserved byte.
 		/// </summary>
+		[StructLayout(LayoutKind.Sequential, Pack = 1)]
 		public struct Attribute
 		{
 			public byte AttributeID;
@@ -452,7 +459,7 @@ namespace SELSALIO.Utility
 								SMART = (Attribute)Marshal.PtrToStructure
 															  (ptr, typeof(Attribute));
 								// The first four bytes of the raw value hold the hour count.
-								Int32 time = BitConverter.ToInt32(SMART.VendorData, 0);
+								Int32 time = BitConverter.ToInt32(SMART.VendorData, 1);
 								// A third disk reporting the attribute throws here and leaves the
 								// first two results in place.
 								usageTime[diskCnt] = time.ToString() + " hours";
