@@ -52,6 +52,7 @@ namespace LGSCLauncher
                     IntPtr hndWind = (IntPtr)0;
                     if (IsExistProcess("SELSALIO Support Center") != null)
                     {
+                        hndWind = FindWindow(null, "SELSALIO 상담센터");
                         using (RegistryKey Hawkeye = Registry.Users.OpenSubKey(@".DEFAULT\Software\LGE\SELSALIO Support Center\Parameters", true))
                         {
                             if (Hawkeye != null)

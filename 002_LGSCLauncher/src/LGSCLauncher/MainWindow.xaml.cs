@@ -89,6 +89,7 @@ namespace LGSCLauncher
                     HawkeyeParameter = Registry.Users.OpenSubKey(@".DEFAULT\Software\LGE\SELSALIO Support Center\Parameters", true);
                     HawkeyeParameter.SetValue("Version", updateTargetVersion);
                     currentVersion = updateTargetVersion;
+                    HawkeyeParameter.Close();
 
                     //Uninstaller version update.
                     HawkeyeParameter = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall\{9B872D6A-B0EE-4EDD-9BA4-A218738CF67B}", true);
@@ -199,6 +200,9 @@ namespace LGSCLauncher
             try
             {
                 LoadingTimer.Stop();
+                // The Support Center is started once: the three-minute fallback is not left to
+                // start it again after this one is closed.
+                MaxTimer.Stop();
                 ProcessStartInfo StrtInfo = new ProcessStartInfo();
                 StrtInfo.WindowStyle = ProcessWindowStyle.Normal;
                 StrtInfo.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;

@@ -94,6 +94,41 @@ namespace LGSCLauncher.Tests
             }
         }
 
+        [Fact]
+        public void AnArchiveThatCannotBeOpenedLeavesTheInstalledProgramInPlace()
+        {
+            string scratch = Path.Combine(Path.GetTempPath(), "lgsc-launcher-" + Guid.NewGuid().ToString("N"));
+            string downloads = Path.Combine(scratch, "downloads");
+            Directory.CreateDirectory(downloads);
+            string oldCwd = Environment.CurrentDirectory;
+            try
+            {
+                // Under Mono the Program Files folder is empty, so the install folder lies in the
+                // working folder.
+                Environment.CurrentDirectory = scratch;
+                string installed = Path.GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "SELSALIO Software", "SELSALIO Support Center"));
+                Assert.StartsWith(scratch, installed);
+                Directory.CreateDirectory(installed);
+                File.WriteAllText(Path.Combine(installed, "SELSALIO Support Center.exe"), "program");
+                File.WriteAllText(Path.Combine(downloads, "sc_1.0.3.zip"), "a download that is not a zip");
+
+                var decompressor = new UpdaterDecompressModule();
+                var events = new List<string>();
+                var done = new ManualResetEvent(false);
+                decompressor.EventUpdaterDecompressModule += (s, e) => { events.Add(e.PropertyName); done.Set(); };
+                decompressor.StartDecompressThread(downloads, new List<UPDATE_INFO_T> { new UPDATE_INFO_T { file = "sc_1.0.3.zip", sub_type = "APP", version = "1.0.3" } });
+                Assert.True(done.WaitOne(30000), "no event");
+
+                Assert.Equal(new[] { "Decompress_Fail" }, events.ToArray());
+                Assert.Equal("program", File.ReadAllText(Path.Combine(installed, "SELSALIO Support Center.exe")));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = oldCwd;
+                Directory.Delete(scratch, true);
+            }
+        }
+
         [Theory]
         [InlineData("1.0.2", "1.0.3", true)]
         [InlineData("1.0.3", "1.0.12", true)]

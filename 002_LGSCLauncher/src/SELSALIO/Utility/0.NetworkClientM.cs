@@ -29,7 +29,11 @@ namespace SELSALIO.Utility
                 string urlCommand = Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Classes\http\shell\open\command", "", null) as string;
                 if (!String.IsNullOrEmpty(urlCommand))
                 {
-                    System.Diagnostics.Process.Start(urlCommand.Replace("%1", urlAddress));
+                    // The command is a program path, quoted or not, followed by its arguments.
+                    string command = urlCommand.Replace("%1", urlAddress);
+                    int split = command.StartsWith("\"") ? command.IndexOf('"', 1) + 1 : command.IndexOf(' ');
+                    if (split <= 0) split = command.Length;
+                    System.Diagnostics.Process.Start(command.Substring(0, split).Trim('"'), command.Substring(split).Trim());
                     return true;
                 }
 

@@ -85,7 +85,8 @@ namespace SELSALIO.Utility
 
                     if (!Decompress(decompressFile, decompressDir, i))
                     {
-                        UpdaterUtil.Instance.DeleteDirectory(decompressDir);
+                        // The failed download is dropped; the installed program stays in place.
+                        UpdaterUtil.Instance.DeleteDirectory(gDownloadDir);
                         if (EventUpdaterDecompressModule != null)
                         {
                             EventUpdaterDecompressModule.Invoke(EventUpdaterDecompressModule, new PropertyChangedEventArgs("Decompress_Fail"));
@@ -184,7 +185,7 @@ namespace SELSALIO.Utility
                         EventUpdaterDecompressProgress.Invoke(EventUpdaterDecompressProgress,
                             new PropertyChangedEventArgs(totalFileCompletePercentage.ToString()));
                     }
-                    gTempProgress++;
+                    gTempProgress = totalFileCompletePercentage;
                 }
             }
         }

@@ -109,6 +109,8 @@ namespace SELSALIO.Utility
                 }
                 catch (Exception ex)
                 {
+                    // A download that cannot start ends as failed now, not at the timeout.
+                    DownloadCompleted(webClient, new AsyncCompletedEventArgs(ex, false, null));
                 }
             }
         }
@@ -128,7 +130,7 @@ namespace SELSALIO.Utility
                         EventUpdaterDownloadModule.Invoke(EventUpdaterDownloadModule, new PropertyChangedEventArgs("Download_Cancel"));
                     return;
                 }
-                else if (File.Exists(downloadFile))
+                else if (e.Error == null && File.Exists(downloadFile))
                 {
                     FileInfo fi = new FileInfo(downloadFile);
                     if (fi.Length != 0)
@@ -242,7 +244,7 @@ namespace SELSALIO.Utility
                             EventUpdaterDownloadProgress.Invoke(EventUpdaterDownloadProgress,
                                 new PropertyChangedEventArgs(total_file_percent.ToString()));
                         }
-                        gTempProgress++;
+                        gTempProgress = total_file_percent;
                     }
                 }
             }

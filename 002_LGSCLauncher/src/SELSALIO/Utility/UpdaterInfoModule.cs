@@ -77,7 +77,7 @@ namespace SELSALIO.Utility
             try
             {
 
-                RegistryKey reg_key = Registry.Users.OpenSubKey(@".DEFAULT\Software\LGE\SELSALIO Support Center\Parameters", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                RegistryKey reg_key = Registry.Users.OpenSubKey(@".DEFAULT\Software\LGE\SELSALIO Support Center\Parameters", RegistryKeyPermissionCheck.ReadSubTree);
 
                 if (reg_key.GetValue("Version") != null)
                 {
@@ -220,7 +220,8 @@ namespace SELSALIO.Utility
             // 2분 후에 체크 기능
             Thread.Sleep(SERVER_CHECK_SEC_TIME * 1000);
 
-            if (gSvrSuccessFlag == false)
+            // A fetch that has already ended has reported its own failure.
+            if (gSvrSuccessFlag == false && gGetServerInfoThread.IsAlive)
             {
                 gGetServerInfoThread.Abort();
                 if (EventUpdaterInfoModule != null)
