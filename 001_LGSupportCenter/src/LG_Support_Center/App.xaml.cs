@@ -22,7 +22,7 @@ namespace LG_Support_Center
         // WM_USER==0x0400 => define system use
         const int WM_USER = 0x0400;
 
-        const int WM_WINDOWNORMAL = (WM_USER + 0x015E);
+        internal const int WM_WINDOWNORMAL = (WM_USER + 0x015E);
 
         // @brief send message between window api
         // _hWnd : send message handle

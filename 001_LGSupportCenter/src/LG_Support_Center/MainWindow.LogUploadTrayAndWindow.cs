@@ -617,7 +617,7 @@ namespace LG_Support_Center
             {
                 case 537:
                     break;
-                case 1374:
+                case App.WM_WINDOWNORMAL:
                     switch (wParam.ToInt32())
                     {
                         case 1:

@@ -49,7 +49,7 @@ namespace LGSCLauncher
                 
                 if (Hawkeyerunning)
                 {
-                    IntPtr hndWind = (IntPtr)0;
+                    IntPtr hndWind = IntPtr.Zero;
                     if (IsExistProcess("SELSALIO Support Center") != null)
                     {
                         hndWind = FindWindow(null, "SELSALIO 상담센터");

@@ -262,7 +262,7 @@ namespace LGSCLauncher
         {
             switch (msg)
             {
-                case 0x465:
+                case Constant.WM_LGSC:
                     {
                         if ((int)wParam == 1)
                         {

@@ -451,7 +451,7 @@ namespace SELSALIO.Utility
 					{
 						if (datavalue[index] == smartAttribID)
 						{
-							IntPtr ptr = (IntPtr)0;
+							IntPtr ptr = IntPtr.Zero;
 							try
 							{
 								ptr = Marshal.AllocHGlobal(sizeOfAttrib);
@@ -468,7 +468,7 @@ namespace SELSALIO.Utility
 							}
 							finally
 							{
-								if (ptr != (IntPtr)0) Marshal.FreeHGlobal(ptr);
+								if (ptr != IntPtr.Zero) Marshal.FreeHGlobal(ptr);
 							}
 						}
 					}
