@@ -68,8 +68,7 @@ namespace LG_Support_Center
                     {
                         // @brief if a Mutex of this key does exist...
                         // @        bring to front your application window
-                        int WindowHandle = 0;
-                        WindowHandle = (int)FindWindow(null, "SELSALIO 상담센터");
+                        int WindowHandle = (int)FindWindow(null, "SELSALIO 상담센터");
                         if (WindowHandle != 0)
                         {
                             SendMessage(WindowHandle, WM_WINDOWNORMAL, 1, 0);

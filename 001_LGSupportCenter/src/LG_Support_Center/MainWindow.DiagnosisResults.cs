@@ -21,7 +21,7 @@ namespace LG_Support_Center
         {
             // Click handlers already run on the UI thread, so this Invoke runs the delegate
             // synchronously and mainly keeps the same pattern as code called from other threads.
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
 
                 // Problem screens 04, 05 and 06 share one result grid and differ only in the
@@ -43,7 +43,7 @@ namespace LG_Support_Center
 
         private void BTN_ADSS_PROB05_CONFIRM_Click(object sender, RoutedEventArgs e)
         {
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
                 GRID_ADSS_ACTION.Visibility = System.Windows.Visibility.Hidden;
                 GRID_NAVI_MENU.Visibility = System.Windows.Visibility.Hidden;
@@ -59,7 +59,7 @@ namespace LG_Support_Center
 
         private void BTN_ADSS_PROB06_CONFIRM_Click(object sender, RoutedEventArgs e)
         {
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
                 GRID_ADSS_ACTION.Visibility = System.Windows.Visibility.Hidden;
                 GRID_NAVI_MENU.Visibility = System.Windows.Visibility.Hidden;
@@ -75,7 +75,7 @@ namespace LG_Support_Center
 
         private void BTN_ADSS_SOLVE_Click(object sender, RoutedEventArgs e)
         {
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
                 GRID_BLACK_CURTAIN.Visibility = System.Windows.Visibility.Visible;
                 POPUP_PROBLEMS_SOLVING.IsOpen = true;
@@ -92,7 +92,7 @@ namespace LG_Support_Center
 
         private void BTN_ADSS_FIND_OK_Click(object sender, RoutedEventArgs e)
         {
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
                 GRID_ADSS_ACTION.Visibility = System.Windows.Visibility.Visible;
                 GRID_NAVI_MENU.Visibility = System.Windows.Visibility.Visible;
@@ -103,7 +103,7 @@ namespace LG_Support_Center
 
         private void BT_ADSS_SOLVE_OK_Click(object sender, RoutedEventArgs e)
         {
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
                 GRID_ADSS_ACTION.Visibility = System.Windows.Visibility.Visible;
                 GRID_NAVI_MENU.Visibility = System.Windows.Visibility.Visible;
@@ -115,7 +115,7 @@ namespace LG_Support_Center
 
         private void BTN_ADSS_SELF_SOLVE_Click(object sender, RoutedEventArgs e)
         {
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
                 GRID_BLACK_CURTAIN.Visibility = System.Windows.Visibility.Visible;
                 // Back is hidden while the repair popup is open so the user cannot leave the
@@ -139,7 +139,7 @@ namespace LG_Support_Center
 
         private void CKBOX_RESTART_AGREE_Checked(object sender, RoutedEventArgs e)
         {
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
                 // The self-repair button is enabled only while the restart consent box is checked,
                 // and the Unchecked handler below disables it again, keeping the two in step.
@@ -149,7 +149,7 @@ namespace LG_Support_Center
 
         private void BT_ADSS_SELF_SOLVE_OK_Click(object sender, RoutedEventArgs e)
         {
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
                 GRID_ADSS_ACTION.Visibility = System.Windows.Visibility.Visible;
                 GRID_NAVI_MENU.Visibility = System.Windows.Visibility.Visible;
@@ -178,7 +178,7 @@ namespace LG_Support_Center
 
         private void CKBOX_RESTART_AGREE_Unchecked(object sender, RoutedEventArgs e)
         {            
-            this.Dispatcher.Invoke((Action)delegate()
+            this.Dispatcher.Invoke(delegate()
             {
                 BTN_ADSS_SELF_SOLVE.IsEnabled = false;
             });

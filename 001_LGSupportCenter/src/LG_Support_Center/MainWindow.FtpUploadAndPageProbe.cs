@@ -36,8 +36,7 @@ namespace LG_Support_Center
 			fileName = folder;
 			try
 			{
-				var host = hostUrl;
-				uploadfolder = host + "/" + folder;
+				uploadfolder = hostUrl + "/" + folder;
 				// Stored before the directory is created, so createdFTPDir is already set when a
 				// later step in the try fails.
 				createdFTPDir = uploadfolder;
@@ -52,13 +51,13 @@ namespace LG_Support_Center
 
 				// 서버로 전송실패
 
-				this.Dispatcher.Invoke((Action)(() => {
+				this.Dispatcher.Invoke(() => {
 					GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
 					GRID_SENDING_LOG.Visibility = Visibility.Hidden;
 					GRID_SERVER_FAIL.Visibility = Visibility.Visible;
 					GRID_INTERNET_FAIL.Visibility = Visibility.Hidden;
 					POPUP_SENDING_LOG.IsOpen = false;
-				}));
+				});
 			}
 
 

@@ -153,10 +153,10 @@ namespace LG_Support_Center
                             // overwrite the final value.
                             ResetTimer.Stop();
                             PROGRESS_RESET.Value = PROGRESS_RESET.Maximum;
-                            POPUP_RESETTING.IsOpen = (false);
+                            POPUP_RESETTING.IsOpen = false;
                             GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
                             GRID_RESET_COMPLETE.Visibility = Visibility.Visible;
-                            GRID_OPTIMIZING.Visibility = (Visibility.Hidden);
+                            GRID_OPTIMIZING.Visibility = Visibility.Hidden;
                             // The bar is filled to Maximum and then set back to 0 within the same
                             // UI-thread call, so the full value is never drawn. The only effect is
                             // that the bar is ready for the next run.
@@ -208,7 +208,7 @@ namespace LG_Support_Center
                             // here the result grid is the only way on.
                             ProblemSolveTimer.Stop();
                             PROGRESS_RESET2.Value = PROGRESS_RESET2.Maximum;
-                            POPUP_PROBLEMS_SOLVING.IsOpen = (false);
+                            POPUP_PROBLEMS_SOLVING.IsOpen = false;
                             GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
                             PROGRESS_RESET2.Value = 0;
                             BTN_ADSS_SOLVE.IsEnabled = false;
@@ -401,7 +401,7 @@ namespace LG_Support_Center
                         {
                             ProblemSolveTimer.Stop();
                             PROGRESS_RESET2.Value = PROGRESS_RESET2.Maximum;
-                            POPUP_PROBLEMS_SOLVING.IsOpen = (false);
+                            POPUP_PROBLEMS_SOLVING.IsOpen = false;
                             GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
                             PROGRESS_RESET2.Value = 0;
                             GRID_RESULT_ADSS_SELF_SOLVE_PROB.Visibility = Visibility.Visible;
@@ -422,7 +422,7 @@ namespace LG_Support_Center
                         {
                             ProblemSolveTimer.Stop();
                             PROGRESS_RESET2.Value = PROGRESS_RESET2.Maximum;
-                            POPUP_PROBLEMS_SOLVING.IsOpen = (false);
+                            POPUP_PROBLEMS_SOLVING.IsOpen = false;
                             GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
                             PROGRESS_RESET2.Value = 0;
                             GRID_RESULT_ADSS_SELF_SOLVE_PROB.Visibility = Visibility.Visible;
@@ -441,7 +441,7 @@ namespace LG_Support_Center
                         {
                             ProblemSolveTimer.Stop();
                             PROGRESS_RESET2.Value = PROGRESS_RESET2.Maximum;
-                            POPUP_PROBLEMS_SOLVING.IsOpen = (false);
+                            POPUP_PROBLEMS_SOLVING.IsOpen = false;
                             GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
                             PROGRESS_RESET2.Value = 0;
                             GRID_RESULT_ADSS_SELF_SOLVE_PROB.Visibility = Visibility.Visible;
@@ -460,7 +460,7 @@ namespace LG_Support_Center
                         {
                             ProblemSolveTimer.Stop();
                             PROGRESS_RESET2.Value = PROGRESS_RESET2.Maximum;
-                            POPUP_PROBLEMS_SOLVING.IsOpen = (false);
+                            POPUP_PROBLEMS_SOLVING.IsOpen = false;
                             GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
                             PROGRESS_RESET2.Value = 0;
                             GRID_RESULT_ADSS_SELF_SOLVE_PROB.Visibility = Visibility.Visible;
@@ -479,7 +479,7 @@ namespace LG_Support_Center
                         {
                             ProblemSolveTimer.Stop();
                             PROGRESS_RESET2.Value = PROGRESS_RESET2.Maximum;
-                            POPUP_PROBLEMS_SOLVING.IsOpen = (false);
+                            POPUP_PROBLEMS_SOLVING.IsOpen = false;
                             GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
                             PROGRESS_RESET2.Value = 0;
                             GRID_RESULT_ADSS_SELF_SOLVE_PROB.Visibility = Visibility.Visible;
@@ -498,7 +498,7 @@ namespace LG_Support_Center
                         {
                             ProblemSolveTimer.Stop();
                             PROGRESS_RESET2.Value = PROGRESS_RESET2.Maximum;
-                            POPUP_PROBLEMS_SOLVING.IsOpen = (false);
+                            POPUP_PROBLEMS_SOLVING.IsOpen = false;
                             GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
                             PROGRESS_RESET2.Value = 0;
                             GRID_RESULT_ADSS_SELF_SOLVE_PROB.Visibility = Visibility.Visible;
@@ -517,7 +517,7 @@ namespace LG_Support_Center
                         {
                             ProblemSolveTimer.Stop();
                             PROGRESS_RESET2.Value = PROGRESS_RESET2.Maximum;
-                            POPUP_PROBLEMS_SOLVING.IsOpen = (false);
+                            POPUP_PROBLEMS_SOLVING.IsOpen = false;
                             GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
                             PROGRESS_RESET2.Value = 0;
                             GRID_RESULT_ADSS_SELF_SOLVE_PROB.Visibility = Visibility.Visible;
@@ -610,7 +610,7 @@ namespace LG_Support_Center
                             // in GB: 2048 becomes "2.0GB".
                             if (PostDiskSize.ToString().Length > 3)
                             {
-                                float TobeDiskFloat = (PostDiskSize) / 1024f;
+                                float TobeDiskFloat = PostDiskSize / 1024f;
                                 TXT_OPTIMIZE_POST_SIZE.Text = string.Format("{0:F1}GB", TobeDiskFloat);
                                 TXT_OPTIMIZE_POST_SIZE_BELOW.Text = string.Format("{0:F1}GB", TobeDiskFloat);
                             }

@@ -577,48 +577,37 @@ namespace LG_Support_Center
             {
                 try
                 {
-                    //<xaml cs 공용>
-                    if (true)
-                    {
-                        //ui로 가리기
-                        GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
-                        POPUP_RESETTING_CONFIRM.IsOpen = false;
-                    }
+                    //ui로 가리기
+                    GRID_BLACK_CURTAIN.Visibility = Visibility.Hidden;
+                    POPUP_RESETTING_CONFIRM.IsOpen = false;
 
-                    //<xaml 공용>
-                    if (true)
-                    {
-                        TXT_WIN_TEMP_SIZE.Visibility = Visibility.Hidden;
-                        TXT_MEM_DUMP_SIZE.Visibility = Visibility.Hidden;
-                        TXT_IE_TEMP_SIZE.Visibility = Visibility.Hidden;
-                        TXT_TRASH_SIZE.Visibility = Visibility.Hidden;
+                    TXT_WIN_TEMP_SIZE.Visibility = Visibility.Hidden;
+                    TXT_MEM_DUMP_SIZE.Visibility = Visibility.Hidden;
+                    TXT_IE_TEMP_SIZE.Visibility = Visibility.Hidden;
+                    TXT_TRASH_SIZE.Visibility = Visibility.Hidden;
 
-                        IMG_OPTIMIZE_BG.Visibility = Visibility.Hidden;
-                        IMG_OPTIMIZE_BG_ING.Visibility = Visibility.Visible;
+                    IMG_OPTIMIZE_BG.Visibility = Visibility.Hidden;
+                    IMG_OPTIMIZE_BG_ING.Visibility = Visibility.Visible;
 
-                        IMG_WAIT_IE_TEMP.Visibility = Visibility.Visible;
-                        IMG_WAIT_MEM_DUMP.Visibility = Visibility.Visible;
-                        IMG_WAIT_WIN_TEMP.Visibility = Visibility.Visible;
-                        IMG_WAIT_TRASH.Visibility = Visibility.Visible;
+                    IMG_WAIT_IE_TEMP.Visibility = Visibility.Visible;
+                    IMG_WAIT_MEM_DUMP.Visibility = Visibility.Visible;
+                    IMG_WAIT_WIN_TEMP.Visibility = Visibility.Visible;
+                    IMG_WAIT_TRASH.Visibility = Visibility.Visible;
 
-                        IMG_OPTIMIZING_WAITING.Visibility = Visibility.Visible;
-                        PROGRESS_OPTIMIZING.Visibility = Visibility.Visible;
+                    IMG_OPTIMIZING_WAITING.Visibility = Visibility.Visible;
+                    PROGRESS_OPTIMIZING.Visibility = Visibility.Visible;
 
-                        TXT_OPTIMIZE_DESC.Visibility = Visibility.Hidden;
+                    TXT_OPTIMIZE_DESC.Visibility = Visibility.Hidden;
 
-                        IMG_RESET_PC_DIM.Visibility = Visibility.Visible;
-                        BTN_START_PC_RESET.Visibility = Visibility.Hidden;
+                    IMG_RESET_PC_DIM.Visibility = Visibility.Visible;
+                    BTN_START_PC_RESET.Visibility = Visibility.Hidden;
 
-                        IMG_RESET_PC_DIM.Visibility = Visibility.Visible;
-                        BTN_START_PC_RESET.Visibility = Visibility.Hidden;
-
-                        BTN_START_OPTIMIZE.Visibility = Visibility.Hidden;
-                        IMG_OPTIMIZE_START_DIM.Visibility = Visibility.Visible;
-                        
-                        GRID_OPTIMIZE_TOBE_GRAPH.Children.Clear();
-                        GRID_OPTIMIZE_ASIS_GRAPH.Children.Clear();
-                        BTN_START_OPTIMIZE.IsEnabled = false;
-                    }
+                    BTN_START_OPTIMIZE.Visibility = Visibility.Hidden;
+                    IMG_OPTIMIZE_START_DIM.Visibility = Visibility.Visible;
+                    
+                    GRID_OPTIMIZE_TOBE_GRAPH.Children.Clear();
+                    GRID_OPTIMIZE_ASIS_GRAPH.Children.Clear();
+                    BTN_START_OPTIMIZE.IsEnabled = false;
 
                     PreDiskSize = GetDiskFreeSpace();
                     // The ring count is free space as a share of total size, scaled to
@@ -656,7 +645,7 @@ namespace LG_Support_Center
                     // with one decimal: 2048 MB becomes "2.0GB". Smaller values stay in MB.
                     if (PreDiskSize.ToString().Length > 3)
                     {
-                        float f = (float)(PreDiskSize) / (float)1024;
+                        float f = PreDiskSize / 1024f;
                         TXT_OPTIMIZE_PRE_SIZE.Text = string.Format("{0:F1}GB", f);
                         TXT_OPTIMIZE_PRE_SIZE_BELOW.Text = string.Format("{0:F1}GB", f);
                     }

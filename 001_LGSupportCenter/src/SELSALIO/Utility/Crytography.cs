@@ -37,9 +37,8 @@ namespace SELSALIO.Utility
                 CSEncStream.Close();
                 FO.Close();
             }
-            catch (System.Exception e)
-            {			
-                e.ToString();
+            catch (System.Exception)
+            {
                 // The files are let go, and the caller learns that no encrypted file was written.
                 FIn?.Close();
                 FO?.Close();
@@ -77,9 +76,8 @@ namespace SELSALIO.Utility
                 CSDecStream.Close();
                 FIn.Close();
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
-                e.ToString();
                 // A corrupt or wrongly padded input is reported, not left as a silently cut output.
                 FOut?.Close();
                 FIn?.Close();

@@ -94,19 +94,15 @@ namespace SELSALIO.Utility
                 // The "*.*" pattern lists every file, including ones without an extension.
                 String[] files = Directory.GetFiles(dirPath, "*.*");
                 String[] dirs = Directory.GetDirectories(dirPath);
-                String file;
-                String dir;
 
-                foreach (String str in files)
+                foreach (String file in files)
                 {
-                    file = str;
                     if (await uploadData(file, uploadPath + "/" + Path.GetFileName(file), progressBar1) == false)
                         uploaded = false;
                 }
 
-                foreach (String str in dirs)
+                foreach (String dir in dirs)
                 {
-                    dir = str;
                     await createDirectory(uploadPath + "/" + Path.GetFileName(dir));
                     if (await recursiveUpload(dir, uploadPath + "/" + Path.GetFileName(dir)) == false)
                         uploaded = false;

@@ -26,10 +26,9 @@ namespace SELSALIO.Utility
         /// </summary>
         public LogWrite(string LogFileName)
         {
-            string currentTime = System.Environment.CurrentDirectory;
-            currentTime = Path.Combine(currentTime, LogFileName);
+            string logFilePath = Path.Combine(System.Environment.CurrentDirectory, LogFileName);
             //Add File Listener to catch the Trace
-            fileListener = new TextWriterTraceListener(File.CreateText(currentTime));
+            fileListener = new TextWriterTraceListener(File.CreateText(logFilePath));
             consoleListener = new ConsoleTraceListener();
             Trace.Listeners.Add(fileListener);
             Trace.Listeners.Add(consoleListener);
@@ -51,8 +50,7 @@ namespace SELSALIO.Utility
         {
             if (isSuccess)
             {
-                DateTime nowD = DateTime.Now;
-                Trace.WriteLine(nowD.ToString() + " : [SUCCESS] " + str);
+                Trace.WriteLine(DateTime.Now.ToString() + " : [SUCCESS] " + str);
             }
             else
             {

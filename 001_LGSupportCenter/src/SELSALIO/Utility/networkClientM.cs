@@ -121,7 +121,6 @@ namespace SELSALIO.Utility
 
 			try
 			{
-				string processDirectory = Environment.CurrentDirectory;
 				Process proc = new Process();
 				ProcessStartInfo info = new ProcessStartInfo();
 				info.UseShellExecute = true;

@@ -364,9 +364,8 @@ namespace SELSALIO.Utility
 		/// </summary>
 		private String logicalDriveToPhysicalDrive(String driveletter)
 		{
-			String returnValue = driveletter;
 			String returnDisknum = String.Empty;
-			String Query = "ASSOCIATORS OF {Win32_LogicalDisk.DeviceID='" + returnValue + "'} WHERE AssocClass = Win32_LogicalDiskToPartition";
+			String Query = "ASSOCIATORS OF {Win32_LogicalDisk.DeviceID='" + driveletter + "'} WHERE AssocClass = Win32_LogicalDiskToPartition";
 
 			ManagementObjectSearcher oSearcher = new ManagementObjectSearcher(Query);
 			ManagementObjectCollection oReturnCollection = oSearcher.Get();
@@ -396,7 +395,7 @@ namespace SELSALIO.Utility
 				String[] regArray = rKey.GetSubKeyNames();
 				for (int i = 0; i < regArray.Length; i++)
 				{
-					if (path.Substring(path.LastIndexOf("\\") + 1) == regArray.ToArray()[i])
+					if (path.Substring(path.LastIndexOf("\\") + 1) == regArray[i])
 					{
 						rKey.Close();
 						return true;

@@ -80,7 +80,7 @@ namespace SELSALIO.Utility
 
                 for (int i = 0; i < gUpdateInfo.Count; i++)
                 {
-                    String decompressFile = gDownloadDir + @"\" + gUpdateInfo.ToArray()[i].file;
+                    String decompressFile = gDownloadDir + @"\" + gUpdateInfo[i].file;
                     String decompressDir = gTargetInstalledDir;
 
                     if (!Decompress(decompressFile, decompressDir, i))
@@ -139,11 +139,11 @@ namespace SELSALIO.Utility
                                 unzipDestination.Create();
                             }
                             file.ExtractToFile(extractPath, true);
-                            if (gUpdateInfo.ToArray()[currentNum].sub_type == "APP")
+                            if (gUpdateInfo[currentNum].sub_type == "APP")
                             {
                                 gHawkeyeTotalApplyFileNum += 3;
                             }
-                            else if (gUpdateInfo.ToArray()[currentNum].sub_type == "DB")
+                            else if (gUpdateInfo[currentNum].sub_type == "DB")
                             {
                                 gHawkeyeTotalApplyFileNum += 4;
                             }

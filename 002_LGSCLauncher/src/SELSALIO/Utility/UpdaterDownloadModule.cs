@@ -95,8 +95,8 @@ namespace SELSALIO.Utility
 
         private void SingleFileDownload(int target)
         {
-            String downloadFile = gDownloadDir + @"\" + gUpdateInfo.ToArray()[target].file;
-            Uri downloadUri = new Uri(gUpdateInfo.ToArray()[target].downloadUrl);
+            String downloadFile = gDownloadDir + @"\" + gUpdateInfo[target].file;
+            Uri downloadUri = new Uri(gUpdateInfo[target].downloadUrl);
             using (webClient = new WebClient())
             {
                 webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadCompleted);
@@ -119,7 +119,7 @@ namespace SELSALIO.Utility
         {
             try
             {
-                String downloadFile = gDownloadDir + @"\" + gUpdateInfo.ToArray()[gDownloadCurrentNum].file;
+                String downloadFile = gDownloadDir + @"\" + gUpdateInfo[gDownloadCurrentNum].file;
 
                 if (e.Cancelled)
                 {

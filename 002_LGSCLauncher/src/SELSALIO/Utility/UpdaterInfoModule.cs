@@ -436,7 +436,7 @@ namespace SELSALIO.Utility
                     int j = 0;
                     for (; j < sortedList.Count; j++)
                     {
-                        if (sortedList.ToArray()[j].type != "EPK" && UpdaterUtil.Instance.CompareHawkeyeVersion(sortedList.ToArray()[j].version, hawkeyeUpdateInfo[i].version) == false)
+                        if (sortedList[j].type != "EPK" && UpdaterUtil.Instance.CompareHawkeyeVersion(sortedList[j].version, hawkeyeUpdateInfo[i].version) == false)
                         {
                             sortedList.Insert(j, hawkeyeUpdateInfo[i]);
                             break;
@@ -524,7 +524,7 @@ namespace SELSALIO.Utility
                         int j= 0;
                         for (; j < sortedList.Count; j++)
                         {
-                            if (!UpdaterUtil.Instance.CompareHawkeyeVersion(sortedList.ToArray()[j].apply_version, dbExceptionInfo[i].apply_version))
+                            if (!UpdaterUtil.Instance.CompareHawkeyeVersion(sortedList[j].apply_version, dbExceptionInfo[i].apply_version))
                             {
                             sortedList.Insert(j, dbExceptionInfo[i]);
                                 break;

@@ -65,8 +65,6 @@ namespace SELSALIO.Utility
             string modulePath = Environment.CurrentDirectory + "\\Cnesty";
             try
             {
-                string originalPath = Environment.CurrentDirectory;
-                
                 System.Diagnostics.Process nHcProc = new System.Diagnostics.Process();
                 ProcessStartInfo info = new ProcessStartInfo();
                 info.UseShellExecute = true;
