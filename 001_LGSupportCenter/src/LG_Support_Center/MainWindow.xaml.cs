@@ -214,9 +214,7 @@ namespace LG_Support_Center
             PHONE_RESERVE_URL = "https://service.example/pcsvc/CounselAgreeFormCmd.laf?svcTy=C&modelCd=" + pcHWInfo.SystemModelName + "&ProductNo=" + pcHWInfo.SN + "&biosVer=" + pcHWInfo.BIOSVer + "&os="+pcHWInfo.OSDetailVer;
             REMOTE_RESERVE_URL = "https://service.example/pcsvc/RemoteAgreeFormCmd.laf?svcTy=E&modelCd=" + pcHWInfo.SystemModelName + "&ProductNo=" + pcHWInfo.SN + "&biosVer=" + pcHWInfo.BIOSVer + "&os=" + pcHWInfo.OSDetailVer;
             EMAIL_RESERVE_URL = "https://service.example/pcsvc/QnaAgreeCmd.laf?modelCd=" + pcHWInfo.SystemModelName + "&ProductNo=" + pcHWInfo.SN + "&biosVer=" + pcHWInfo.BIOSVer + "&os=" + pcHWInfo.OSDetailVer;
-            //ADDED S
             IMPROVE_OPINION_URL = "https://service.example/pcsvc/ImproveAgreeCmd.laf?modelCd=" + pcHWInfo.SystemModelName + "&ProductNo=" + pcHWInfo.SN + "&biosVer=" + pcHWInfo.BIOSVer + "&os=" + pcHWInfo.OSDetailVer;
-            //ADDED E
 
             #region 주기적인 타이머 실행
             StartTimer = new DispatcherTimer();
@@ -259,10 +257,8 @@ namespace LG_Support_Center
             PopupAlarmTimer.Tick += PopupAlarmTimer_Tick;
             #endregion
 
-            //ADDED S
             //트레이 아이콘 구성
             makeTrayIcon();
-            //ADDED E
 
             this.Dispatcher.Invoke(() =>
             {
@@ -413,15 +409,12 @@ namespace LG_Support_Center
                             if (nShown == 1)
                             {
 
-                                //ADDED S
                                 m_notify.Visible = true;
-                                //ADDED E
 
                                 this.Visibility = Visibility.Visible;
                                 this.WindowState = WindowState.Normal;
                                 this.ShowInTaskbar = true;
 
-                                //ADDED S
                                 if (IMG_IMPROVE_OPINION.IsVisible || GRID_REMOTE_RESERVE.IsVisible)
                                 {
                                     // The embedded web page is hosted separately, so it is shown
@@ -429,7 +422,6 @@ namespace LG_Support_Center
                                     // the current one.
                                     webPage.Visibility = Visibility.Visible;
                                 }
-                                //ADDED E
                                 this.Show();
                                 keyuser.SetValue("Shown", 0, RegistryValueKind.DWord);
                             }
@@ -680,7 +672,6 @@ namespace LG_Support_Center
         {
             this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send, new Action(() =>
            {
-               //ADDED S
                Opacity = 100;
                this.ShowInTaskbar = true;
                this.WindowState = WindowState.Normal;
@@ -692,7 +683,6 @@ namespace LG_Support_Center
                    webPage.Visibility = Visibility.Visible;
                }
                
-               //ADDED E
 
                using (RegistryKey regKey = Registry.CurrentUser.CreateSubKey(@"Software\LGE\SELSALIO Support Center"))
                {
