@@ -112,13 +112,13 @@ namespace LG_Support_Center
                     catch (Exception e)
                     {
                         Log.Error(e, "HTTP 프로그램 실행 - CS 프로세스 에러(http:3321)");
-                        UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                        StatusEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
                         return;
                     }
                 }
 
                 Log.Information("Upload To Server is completed.");
-                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_COMPLETE"));
+                StatusEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_COMPLETE"));
                 return;
             }
 
@@ -163,7 +163,7 @@ namespace LG_Support_Center
             catch (Exception e)
             {
                 Log.Error(e, "로그서버 상태 전송 실패");
-                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                StatusEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
                 return;
             }
             Log.Information(respWebString);
@@ -226,7 +226,7 @@ namespace LG_Support_Center
                     Log.Error(e, "로그서버 업로드 실패");
                     data["upfile"].Dispose();
                     formData.Dispose();
-                    UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                    StatusEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
                     return;
                 }
                 data["upfile"].Dispose();
@@ -243,14 +243,14 @@ namespace LG_Support_Center
             catch
             {
                 Log.Information("로그서버 업로드 실패");
-                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                StatusEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
                 return;
             }
 
             if (!response.IsSuccessStatusCode)
             {
                 Log.Information("로그서버 업로드 실패");
-                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                StatusEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
                 return;
             }
 
@@ -304,12 +304,12 @@ namespace LG_Support_Center
             catch (Exception e)
             {
                 Log.Error(e, "로그서버 상태 전송 실패");
-                UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
+                StatusEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_FAIL"));
                 return;
             }
 
             Log.Information(tmpResponseUri + respWebEnd + "로그서버 업로드 성공");
-            UpdaterInfoEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_COMPLETE"));
+            StatusEvent(this, new System.ComponentModel.PropertyChangedEventArgs("SEND_COMPLETE"));
         }
 
         /// <summary>

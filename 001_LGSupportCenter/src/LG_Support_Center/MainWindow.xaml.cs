@@ -202,9 +202,9 @@ namespace LG_Support_Center
             // The minidump folder is watched only when it exists; C:\Windows is always watched.
             if (Directory.Exists(miniDMPDir)) { CreateFileWatcher(miniDMPDir); }
             CreateFileWatcher(@"C:\Windows");
-            LogCollector.EventUpdaterInfoModule += UpdaterInfoEvent;
-            FTPManager.EventUpdaterInfoModule += UpdaterInfoEvent;
-            Optimizer.EventUpdaterInfoModule += UpdaterInfoEvent;
+            LogCollector.EventStatusChanged += StatusEvent;
+            FTPManager.EventStatusChanged += StatusEvent;
+            Optimizer.EventStatusChanged += StatusEvent;
 
             POPUP_START_SETTING.Opened += StartSettingPopUpOpenEvent;
             POPUP_START_SETTING.Closed += StartSettingPopUpCloseEvent;

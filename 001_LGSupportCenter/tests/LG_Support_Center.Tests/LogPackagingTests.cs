@@ -26,7 +26,7 @@ namespace LG_Support_Center.Tests
                 var collector = new getLogs();
                 var events = new List<string>();
                 var done = new ManualResetEvent(false);
-                collector.EventUpdaterInfoModule += (s, e) =>
+                collector.EventStatusChanged += (s, e) =>
                 {
                     events.Add(e.PropertyName);
                     if (e.PropertyName == "ZIP_ARCHIVE_COMPLETE") done.Set();
@@ -75,7 +75,7 @@ namespace LG_Support_Center.Tests
 
                 var collector = new getLogs();
                 var events = new List<string>();
-                collector.EventUpdaterInfoModule += (s, e) => events.Add(e.PropertyName);
+                collector.EventStatusChanged += (s, e) => events.Add(e.PropertyName);
                 string outdir = collector.createDirectory("MODEL_SN_2026-12-13-11-00-00");
                 File.WriteAllText(Path.Combine(outdir, "SystemLog.lgd"), "Model : MODEL");
                 // A folder where the encrypted archive goes keeps it from being written.

@@ -40,7 +40,7 @@ namespace LG_Support_Center.Tests
 
                 var optimizer = new pcOptimizeFunc();
                 var events = new List<string>();
-                optimizer.EventUpdaterInfoModule += (s, e) => events.Add(e.PropertyName);
+                optimizer.EventStatusChanged += (s, e) => events.Add(e.PropertyName);
 
                 Assert.Equal(2, optimizer.GetTrashSize());
                 Assert.Equal(3, optimizer.GetIETempSize());

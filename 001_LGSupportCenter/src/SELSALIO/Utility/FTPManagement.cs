@@ -51,7 +51,7 @@ namespace SELSALIO.Utility
         }
 
 
-        public event PropertyChangedEventHandler EventUpdaterInfoModule;
+        public event PropertyChangedEventHandler EventStatusChanged;
 
         /// <summary>
         /// This uploads one file into the remote folder uploadPath, retrying failed attempts.
@@ -76,7 +76,7 @@ namespace SELSALIO.Utility
             }
             catch (WebException ex)
             {
-                EventUpdaterInfoModule(EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
+                EventStatusChanged(EventStatusChanged, new PropertyChangedEventArgs("SEND_FAIL"));
                 return false;
             }
             return fileUploadCheck;
@@ -111,7 +111,7 @@ namespace SELSALIO.Utility
             }
             catch (WebException ex)
             {
-                EventUpdaterInfoModule(EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
+                EventStatusChanged(EventStatusChanged, new PropertyChangedEventArgs("SEND_FAIL"));
                 return false;
             }
             return uploaded;
@@ -149,7 +149,7 @@ namespace SELSALIO.Utility
                 if (ftpResponse != null)
                     ftpResponse.Close();
                 ftpResponse = null;
-                EventUpdaterInfoModule(EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
+                EventStatusChanged(EventStatusChanged, new PropertyChangedEventArgs("SEND_FAIL"));
 
             }
 
@@ -185,7 +185,7 @@ namespace SELSALIO.Utility
                 if (ftpResponse != null)
                     ftpResponse.Close();
                 ftpResponse = null;
-                EventUpdaterInfoModule(EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
+                EventStatusChanged(EventStatusChanged, new PropertyChangedEventArgs("SEND_FAIL"));
 
             }
         }
@@ -242,7 +242,7 @@ namespace SELSALIO.Utility
                 LogWrite.WriteToLog("[FUNC] uploadData in FTPManagemet class");
                 LogWrite.WriteToLog("Status code : " + ((e as WebException)?.Response as FtpWebResponse)?.StatusCode);
                 LogWrite.WriteToLog(e.ToString());
-                EventUpdaterInfoModule(EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
+                EventStatusChanged(EventStatusChanged, new PropertyChangedEventArgs("SEND_FAIL"));
                 ftpResponse?.Close();
                 localFileStream?.Close();
                 ftpStream?.Close();
@@ -257,7 +257,7 @@ namespace SELSALIO.Utility
 
             // This is raised once per uploaded file, so a recursive upload notifies listeners once
             // for each file.
-            EventUpdaterInfoModule(EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_COMPLETE"));
+            EventStatusChanged(EventStatusChanged, new PropertyChangedEventArgs("SEND_COMPLETE"));
             return true;
         }
     }

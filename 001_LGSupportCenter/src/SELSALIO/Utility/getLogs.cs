@@ -18,7 +18,7 @@ namespace SELSALIO.Utility
     /// <summary>
     /// Gathers hardware details, problem dates, driver list, firmware output and system logs into
     /// one folder, then zips and encrypts it on a worker thread and reports progress through
-    /// EventUpdaterInfoModule.
+    /// EventStatusChanged.
     /// </summary>
     class getLogs
     {
@@ -66,7 +66,7 @@ namespace SELSALIO.Utility
         static extern bool Wow64EnableWow64FsRedirection(bool Wow64FsEnableRedirection);
 
         // event
-        public event PropertyChangedEventHandler EventUpdaterInfoModule;
+        public event PropertyChangedEventHandler EventStatusChanged;
 
         // var
         private string createdDirName;
@@ -484,7 +484,7 @@ namespace SELSALIO.Utility
 
             // Raised on the worker thread, so handlers that touch WPF controls must pass the work
             // to the dispatcher. Throws if no handler is attached.
-            this.EventUpdaterInfoModule.Invoke(this.EventUpdaterInfoModule, new PropertyChangedEventArgs("LOG_COPY_COMPLETE"));
+            this.EventStatusChanged.Invoke(this.EventStatusChanged, new PropertyChangedEventArgs("LOG_COPY_COMPLETE"));
 
             // archive Zip = creating file closed
             string filename = outputPath.Substring(outputPath.LastIndexOf('\\') + 1, outputPath.Length - outputPath.LastIndexOf('\\') - 1);
@@ -504,7 +504,7 @@ namespace SELSALIO.Utility
             }
             catch (Exception)
             {
-                this.EventUpdaterInfoModule.Invoke(this.EventUpdaterInfoModule, new PropertyChangedEventArgs("SEND_FAIL"));
+                this.EventStatusChanged.Invoke(this.EventStatusChanged, new PropertyChangedEventArgs("SEND_FAIL"));
                 return;
             }
 
@@ -519,7 +519,7 @@ namespace SELSALIO.Utility
                 deleteFolder(outputPath);
             }
 
-            this.EventUpdaterInfoModule.Invoke(this.EventUpdaterInfoModule, new PropertyChangedEventArgs("ZIP_ARCHIVE_COMPLETE"));
+            this.EventStatusChanged.Invoke(this.EventStatusChanged, new PropertyChangedEventArgs("ZIP_ARCHIVE_COMPLETE"));
 
             // restore WOW64 file system redirection
             Wow64EnableWow64FsRedirection(true);

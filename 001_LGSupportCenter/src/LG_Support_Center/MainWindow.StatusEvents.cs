@@ -26,7 +26,7 @@ namespace LG_Support_Center
         /// has finished each block, sleeps included. An unknown PropertyName falls through the
         /// switch and changes nothing.
         /// </summary>
-        private void UpdaterInfoEvent(object sender, PropertyChangedEventArgs e)
+        private void StatusEvent(object sender, PropertyChangedEventArgs e)
         {
             // Any exception from any case is swallowed by the empty catch at the end, so a failed
             // UI update leaves the screen as it was with no trace.
