@@ -216,7 +216,7 @@ namespace LG_Support_Center
 
                 try
                 {
-                    var content = new FormUrlEncodedContent(FormUploadAsyncACSII(serverPath, data, ""));
+                    var content = new FormUrlEncodedContent(FormUploadAscii(serverPath, data, ""));
 
                     HttpResponseMessage resultPost = httpclient.PostAsync(uri, content).GetAwaiter().GetResult();
                     response = resultPost;
@@ -316,7 +316,7 @@ namespace LG_Support_Center
         /// Form fields for a url-encoded post to url: each part's bytes as ASCII text (Base64), and
         /// fileName, when given, as the "filename" field.
         /// </summary>
-        private Dictionary<string, string> FormUploadAsyncACSII(string url, Dictionary<string, HttpContent> data, string fileName)
+        private Dictionary<string, string> FormUploadAscii(string url, Dictionary<string, HttpContent> data, string fileName)
         {
             Log.Information("ASCII form upload to " + url);
             Dictionary<string, string> form = new Dictionary<string, string>();

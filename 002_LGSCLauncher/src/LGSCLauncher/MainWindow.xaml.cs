@@ -24,7 +24,7 @@ namespace LGSCLauncher
     {
         private networkClientM netManager;
         private UpdaterInfoModule updateInfo;
-        private UpdaterDownloadModule goodDownloader;
+        private UpdaterDownloadModule downloader;
         private UpdaterDecompressModule Decomp;
         private List<UPDATE_INFO_T> gUpdateInfo;
 
@@ -50,9 +50,9 @@ namespace LGSCLauncher
             killTimer.Tick += killTimer_Tick;
             netManager = new networkClientM();
             updateInfo = new UpdaterInfoModule();
-            goodDownloader = new UpdaterDownloadModule();
+            downloader = new UpdaterDownloadModule();
             Decomp = new UpdaterDecompressModule();
-            goodDownloader.EventUpdaterDownloadModule += DownloadCompleteEvent;
+            downloader.EventUpdaterDownloadModule += DownloadCompleteEvent;
             updateInfo.EventUpdaterInfoModule += DownloadVersionInfoEvent;
             Decomp.EventUpdaterDecompressModule += DecompressEvent;
             workingDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "SELSALIO Software", "SELSALIO Support Center");
@@ -119,7 +119,7 @@ namespace LGSCLauncher
         {
             if (e.PropertyName == "Download_Complate")
             {
-                Decomp.StartDecompressThread(goodDownloader.GetDownloadFolder(), gUpdateInfo);
+                Decomp.StartDecompressThread(downloader.GetDownloadFolder(), gUpdateInfo);
                 this.Dispatcher.Invoke(() =>
                 {
 
@@ -138,7 +138,7 @@ namespace LGSCLauncher
                 {
                     gUpdateInfo = updateInfo.GetUpdateInfoList();
                 });
-                goodDownloader.StartDownloadThread(gUpdateInfo);
+                downloader.StartDownloadThread(gUpdateInfo);
             }
             if (e.PropertyName == "NO_UPDATE")
             {

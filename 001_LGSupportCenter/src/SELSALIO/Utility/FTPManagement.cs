@@ -28,7 +28,7 @@ namespace SELSALIO.Utility
         
         private byte[] byteBuffer;
         private int byteSent;
-        private ProgressBar progressBar1;
+        private ProgressBar progressBar;
         /// <summary>
         /// The id and pass values are sent as credentials with every request, and progressStatus is
         /// the bar that file uploads update.
@@ -37,7 +37,7 @@ namespace SELSALIO.Utility
         {
             this.hostAccount = id;
             this.password = pass;
-            this.progressBar1 = progressStatus;
+            this.progressBar = progressStatus;
         }
         /// <summary>
         /// The finalizer closes any response left open by a directory operation that did not
@@ -68,7 +68,7 @@ namespace SELSALIO.Utility
                 {
                     // The remote file keeps the local file name under uploadPath, so uploadPath
                     // has to be a URI that WebRequest.Create accepts as FTP.
-                    fileUploadCheck = await uploadData(filePath, uploadPath + "/" + Path.GetFileName(filePath), progressBar1);
+                    fileUploadCheck = await uploadData(filePath, uploadPath + "/" + Path.GetFileName(filePath), progressBar);
                     uploadRetry++;
                     LogWrite.WriteToLog("[FUNC] Fileupload , count : " + uploadRetry);
                 } while (fileUploadCheck == false && uploadRetry < 10);
@@ -97,7 +97,7 @@ namespace SELSALIO.Utility
 
                 foreach (String file in files)
                 {
-                    if (await uploadData(file, uploadPath + "/" + Path.GetFileName(file), progressBar1) == false)
+                    if (await uploadData(file, uploadPath + "/" + Path.GetFileName(file), progressBar) == false)
                         uploaded = false;
                 }
 
@@ -194,7 +194,7 @@ namespace SELSALIO.Utility
         /// (such as a locked local file) raises SEND_FAIL and returns false, and other exception
         /// types propagate to the caller.
         /// </summary>
-        public async Task<Boolean> uploadData(String localFile, String remoteFile, ProgressBar progressBar1)
+        public async Task<Boolean> uploadData(String localFile, String remoteFile, ProgressBar progressBar)
         {
             LogWrite.WriteToLog("[LOG]uploadData");
             FtpWebResponse ftpResponse = null;
@@ -216,8 +216,8 @@ namespace SELSALIO.Utility
 
                 byteBuffer = new byte[bufferLength];
                 byteSent = await localFileStream.ReadAsync(byteBuffer, 0, bufferLength);
-                progressBar1.Value = 0;
-                progressBar1.Maximum = (int)(localFileStream.Length / 1024);
+                progressBar.Value = 0;
+                progressBar.Maximum = (int)(localFileStream.Length / 1024);
                 // Progress is counted in whole KiB of the file, matching the Maximum set above.
                 // The 2048-byte buffer adds 2 per full chunk, and a final chunk under 1024 bytes
                 // adds 0. A 5000-byte file gets Maximum 4 and steps 2, 2, 0, ending at 4.
@@ -227,10 +227,10 @@ namespace SELSALIO.Utility
                     byteSent = await localFileStream.ReadAsync(byteBuffer, 0, bufferLength);
                     // Each step is clamped so Value never exceeds Maximum. Files under 1 KiB have
                     // Maximum 0 and the bar stays at 0.
-                    if (progressBar1.Value + byteSent / 1024 <= progressBar1.Maximum)
-                        progressBar1.Value += (byteSent / 1024);
+                    if (progressBar.Value + byteSent / 1024 <= progressBar.Maximum)
+                        progressBar.Value += (byteSent / 1024);
                     else
-                        progressBar1.Value = progressBar1.Maximum;
+                        progressBar.Value = progressBar.Maximum;
                 }
                 // The request stream is closed first; the server's answer to the upload comes after.
                 ftpStream.Close();

@@ -16,8 +16,8 @@ namespace SELSALIO.Utility
 		 /// </summary>
 		 private static System.Diagnostics.Process IsExistProcess(string processName)
 		{
-			System.Diagnostics.Process[] aIE = System.Diagnostics.Process.GetProcessesByName(processName);
-			foreach (System.Diagnostics.Process p in aIE)
+			System.Diagnostics.Process[] processes = System.Diagnostics.Process.GetProcessesByName(processName);
+			foreach (System.Diagnostics.Process p in processes)
 			{
 				return p;
 			}
