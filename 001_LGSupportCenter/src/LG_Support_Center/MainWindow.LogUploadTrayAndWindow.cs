@@ -39,10 +39,8 @@ namespace LG_Support_Center
         private async void serverUpload(string uploadFile)
         {
 
-            string logFile = uploadFile;
-
             Log.Information("Upload File is " + uploadFile);
-            FileInfo fileInfo = new FileInfo(logFile);
+            FileInfo fileInfo = new FileInfo(uploadFile);
 
             HttpClient httpclient = new HttpClient();
             httpclient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
@@ -135,12 +133,11 @@ namespace LG_Support_Center
 
             constructTotalResult.LogType = System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name);
 
-            string manufacture = SELSALIO.Utility.pcHWInfo.Manufacturer;
-            constructTotalResult.Service = manufacture.ToUpper();
+            constructTotalResult.Service = SELSALIO.Utility.pcHWInfo.Manufacturer.ToUpper();
 
             constructTotalResult.Email = SELSALIO.Utility.pcHWInfo.PCUserName + "@corp.example";
 
-            constructTotalResult.LogCreatedTime = System.IO.File.GetCreationTime(logFile);
+            constructTotalResult.LogCreatedTime = System.IO.File.GetCreationTime(uploadFile);
 
 
 
@@ -171,11 +168,11 @@ namespace LG_Support_Center
 
 
             // HTTP POST Request
-            HttpContent fileStreamContent = new StreamContent(File.OpenRead(logFile));
+            HttpContent fileStreamContent = new StreamContent(File.OpenRead(uploadFile));
 
             MultipartFormDataContent formData = new MultipartFormDataContent
             {
-                { fileStreamContent, "upfile", System.IO.Path.GetFileName(logFile) }
+                { fileStreamContent, "upfile", System.IO.Path.GetFileName(uploadFile) }
             };
 
             //  Query string parameters
@@ -191,11 +188,8 @@ namespace LG_Support_Center
                 ftpPW = Properties.Settings.Default.FtpUserPW;
             }
 
-            string serverPath = Properties.Settings.Default.FtpUploadServer;
-
-
             // 서버 업로드 시 URI에 파라미터 추가
-            serverPath = String.Format("{0}?ftp_send_id={1}&ftp_send_pw={2}", Properties.Settings.Default.FtpUploadServer, ftpUID, ftpPW);
+            string serverPath = String.Format("{0}?ftp_send_id={1}&ftp_send_pw={2}", Properties.Settings.Default.FtpUploadServer, ftpUID, ftpPW);
 
             Uri uri = new Uri(serverPath);
 
@@ -212,7 +206,7 @@ namespace LG_Support_Center
                 //TLS 에러로 보임.
                 Log.Information(String.Format("https 프로토콜 관련 에러로 인하여 TLS변경하여 다시 요청해 봅니다, 대상 서버 : {0}", Properties.Settings.Default.FtpUploadServer));
                 Dictionary<string, HttpContent> data = new Dictionary<string, HttpContent>();
-                data.Add("upfile", new StreamContent(File.OpenRead(logFile)));
+                data.Add("upfile", new StreamContent(File.OpenRead(uploadFile)));
 
                 try
                 {
@@ -267,13 +261,12 @@ namespace LG_Support_Center
 
             constructEndResult.LogType = System.IO.Path.GetFileNameWithoutExtension(fileInfo.Name);
 
-            string tmpManufacture = SELSALIO.Utility.pcHWInfo.Manufacturer;
-            constructEndResult.Service = tmpManufacture.ToUpper();
+            constructEndResult.Service = SELSALIO.Utility.pcHWInfo.Manufacturer.ToUpper();
 
             constructEndResult.Email = SELSALIO.Utility.pcHWInfo.PCUserName + "@corp.example";
 
 
-            constructEndResult.LogCreatedTime = System.IO.File.GetCreationTime(logFile);
+            constructEndResult.LogCreatedTime = System.IO.File.GetCreationTime(uploadFile);
 
             constructEndResult.FileName = fileInfo.Name;
 

@@ -740,7 +740,7 @@ namespace LG_Support_Center
                 }
 
 
-                // These static fields are set before the log thread starts, which reads them.
+                // These fields are set before the log thread starts, which reads them.
                 LogCollector.strProbBeginDate = LOG_DATE_BEGINDATE.SelectedDate.Value.ToShortDateString();
                 LogCollector.strProbEndDate = LOG_DATE_ENDDATE.SelectedDate.Value.ToShortDateString();
                 LogCollector.strlogDesc = TEXTBOX_LOG_DESC.Text;
