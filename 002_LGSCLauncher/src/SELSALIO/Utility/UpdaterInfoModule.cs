@@ -367,7 +367,6 @@ namespace SELSALIO.Utility
             string option = "";
             UPDATE_INFO_T _update_info;
             List<UPDATE_INFO_T> _updateInfoList = new List<UPDATE_INFO_T>();
-            List<UPDATE_INFO_T> _updateInfoList_61 = new List<UPDATE_INFO_T>();
            
            
             try
@@ -377,7 +376,6 @@ namespace SELSALIO.Utility
                 xml_new.Load(xml_url);
                 XmlNodeList childNodeList = xml_new.DocumentElement.SelectNodes("/update_info/update_item");
 
-                _updateInfoList_61.Clear();
                 _updateInfoList.Clear();
 
                 for (i = 0; i < childNodeList.Count; i++)
